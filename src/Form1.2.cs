@@ -1,0 +1,258 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Windows.Forms;
+using Aspose.Email.Mapi;
+using Aspose.Email.Storage.Pst;
+using BrightIdeasSoftware;
+using System.Net.Mail;
+using Microsoft.Exchange.WebServices.Data;
+using System.Net.Security;
+using Aspose.Email;
+using MarkupConverter;
+using System.Management;
+using System.Security.Permissions;
+
+namespace TalveVex
+{
+    public partial class Form1 : Form
+    {
+        private void btnexit1_Click(object sender, EventArgs e)
+        {
+            Application.Exit();
+        }
+
+        private void btnMinimize_Click(object sender, EventArgs e)
+        {
+            Application.Exit();
+        }
+
+        private void SelectPST(object sender, EventArgs e)
+        {
+            Fytxn7HJH(null, null);
+        }
+
+        //opens the pst file or creates a new one when it is missing or unreadable
+        private void CreatePST(string pstPath, string displayName)
+        {
+            // A missing file is created in Unicode format; an existing one is opened for writing
+            // so folders can be added.
+            if (!File.Exists(pstPath))
+            {
+                OKRojmtAkk = PersonalStorage.Create(pstPath, FileFormatVersion.Unicode);
+            }
+            else
+            {
+                try
+                {
+                    OKRojmtAkk = PersonalStorage.FromFile(pstPath, true);
+                }
+                catch
+                {
+                    // Any failure to open, such as a corrupt or locked file, deletes it and starts
+                    // an empty store at the same path, so its contents are lost.
+                    File.Delete(pstPath);
+                    OKRojmtAkk = PersonalStorage.Create(pstPath, FileFormatVersion.Unicode);
+                }
+            }
+
+            // Display name and predefined folders are set only when a name is given; an empty name
+            // leaves the store as opened.
+            if (displayName != "")
+            {
+                OKRojmtAkk.Store.ChangeDisplayName(displayName);
+                // Folder creation can throw when the store already has these folders, and that is
+                // ignored so a reopened file keeps its existing folders.
+                try
+                {
+                    OKRojmtAkk.CreatePredefinedFolder("Journal", StandardIpmFolder.Journal);
+                    OKRojmtAkk.CreatePredefinedFolder("Inbox", StandardIpmFolder.Inbox);
+                    OKRojmtAkk.CreatePredefinedFolder("Outbox", StandardIpmFolder.Outbox);
+                    OKRojmtAkk.CreatePredefinedFolder("Calendar", StandardIpmFolder.Appointments);
+                    OKRojmtAkk.CreatePredefinedFolder("Tasks", StandardIpmFolder.Tasks);
+                    OKRojmtAkk.CreatePredefinedFolder("Notes", StandardIpmFolder.Notes);
+                    OKRojmtAkk.CreatePredefinedFolder("Deleted Items", StandardIpmFolder.DeletedItems);
+                }
+                catch
+                {
+                }
+            }
+        }
+
+        private void ClosePST()
+        {
+            try
+            {
+                OKRojmtAkk.Dispose();
+            }
+            catch
+            {
+            }
+        }
+
+        public string getPSTPath(string SelectedFolder)
+        {
+            string strTheCompleteFileName = mJ9obdUciA + @"\" + cr9oMt7ZwI + ".pst";
+            //timeKey is used to create a new pst file when an existing pst is selcted
+            if (File.Exists(strTheCompleteFileName))
+            {
+                // The timestamp text depends on the current culture's date format, so separators
+                // other than slash, backslash, space and colon stay in the name.
+                string timeKey = Convert.ToString(DateTime.Now);
+                timeKey = timeKey.Replace(@"/", "");
+                timeKey = timeKey.Replace(@"\", "");
+                timeKey = timeKey.Replace(@" ", "");
+                timeKey = timeKey.Replace(@":", "");
+                // Only one suffix is tried; two calls within the same second give the same name.
+                strTheCompleteFileName = mJ9obdUciA + @"\" + cr9oMt7ZwI + timeKey + ".pst";
+            }
+            return strTheCompleteFileName;
+
+        }
+
+        private string NewFileCreated(string folderPath, string selectedFolder)
+        {
+            // Each path segment becomes one folder level under the root, created when absent.
+            string[] docPath = folderPath.Split(Path.DirectorySeparatorChar);
+            // Business folder names map to a standard folder type that is passed to AddSubFolder
+            // as the container class of new folders; the first matching branch wins.
+            if (selectedFolder == "Registrations Confirmed Contractor" || selectedFolder.ToLower().Contains("private (contractor)") || selectedFolder.ToLower().Contains("contractor (private)"))
+            {
+                selectedFolder = "Outbox";//Contractor
+            }
+            else if (selectedFolder == "Exhibitors Registrations Confirmed" || selectedFolder == "Exhibitors (Private)" || selectedFolder.ToLower().Contains("Exhibitors (Private)") || selectedFolder.ToLower().Contains("exhibitor"))
+            {
+                selectedFolder = "Sent Items";//Exhibitors
+            }
+            else if (selectedFolder == "Accommodation" || selectedFolder == "Accommodation (Private)" || selectedFolder.ToLower().Contains("Accommodation (Private)"))
+            {
+                selectedFolder = "Inbox";//Accommodation
+            }
+            else if (selectedFolder == "Countdown" || selectedFolder == "Countdown (Private)" || selectedFolder.ToLower().Contains("countdown"))
+            {
+                selectedFolder = "Journal";//Countdown
+            }
+            else if (selectedFolder == "Press General" || selectedFolder == "Press (Private)" || selectedFolder.ToLower().Contains("Press (Private)"))
+            {
+                selectedFolder = "Deleted Items";//Press
+            }
+            // The walk starts at the root and descends one level per segment, so segment order
+            // matters.
+            FolderInfo fInboxFolder = OKRojmtAkk.RootFolder;
+            foreach (string splits in docPath)
+            {
+                if (OKRojmtAkk != null)
+                {
+                    try
+                    {
+                        IEnumerable<FolderInfo> subFolders = fInboxFolder.EnumerateFolders();
+                        bool exists = false;
+                        foreach (FolderInfo folderInfo in subFolders)
+                        {
+                            // With duplicate display names the last match is the one followed.
+                            if (folderInfo.DisplayName == splits)
+                            {
+                                exists = true;
+                                fInboxFolder = folderInfo;
+                            }
+                        }
+                        if (!exists)
+                        {
+                            // Folder type is chosen only when a segment has to be created; a
+                            // "Contacts" segment always forces "Calendar", while other segments
+                            // choose a type only when no type is set yet.
+                            if (splits == "Contacts")
+                            {
+                                selectedFolder = "Calendar";
+                            }
+                            else if (selectedFolder == "")
+                            {
+                                if (splits == "Calendar")
+                                {
+                                    selectedFolder = "Calendar";
+                                }
+                                else if (splits == "Inbox")
+                                {
+                                    selectedFolder = "Deleted Items";
+                                }
+                                else if (splits == "Journal")
+                                {
+                                    selectedFolder = "Outbox";
+                                }
+                                else if (splits == "Outbox")
+                                {
+                                    selectedFolder = "Sent Items";
+                                }
+                                else if (splits == "Countdown")
+                                {
+                                    selectedFolder = "Journal";
+                                }
+                                else if (splits == "Drafts")
+                                {
+                                    selectedFolder = "Inbox";
+                                }
+                                else
+                                {
+                                    selectedFolder = "Calendar";
+                                }
+                            }
+                            // The chosen type stays set for all deeper segments created later in
+                            // the same path.
+                            fInboxFolder = fInboxFolder.AddSubFolder(splits, selectedFolder);
+                        }
+                    }
+                    catch { }
+                }
+            }
+
+
+            // The root's path is returned, not the path of the folder just reached.
+            return OKRojmtAkk.RootFolder.RetrieveFullPath();
+        }
+
+        private string Folderpath(string selectedFolder)
+        {
+            try
+            {
+                // Unlike NewFileCreated, this walk creates folders without a type.
+                string[] docPath = selectedFolder.Split(Path.DirectorySeparatorChar);
+                FolderInfo fInboxFolder = OKRojmtAkk.RootFolder;
+                foreach (string splits in docPath)
+                {
+                    if (OKRojmtAkk != null)
+                    {
+                        try
+                        {
+                            IEnumerable<FolderInfo> subFolders = fInboxFolder.EnumerateFolders();
+                            bool exists = false;
+                            foreach (FolderInfo folderInfo in subFolders)
+
+                            {
+                                if (folderInfo.DisplayName == splits)
+                                {
+                                    exists = true;
+                                    fInboxFolder = folderInfo;
+                                }
+                            }
+                            if (!exists)
+                            {
+                                fInboxFolder = fInboxFolder.AddSubFolder(splits);
+                            }
+                        }
+                        catch { }
+                    }
+                }
+                // The reached folder is kept in a field for later use; if the walk throws before
+                // this, the value from an earlier call is returned.
+                TlYoJIdUpD = fInboxFolder;
+            }
+            catch { }
+
+
+            return TlYoJIdUpD.RetrieveFullPath();
+        }
+    }
+}

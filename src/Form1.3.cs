@@ -1,0 +1,617 @@
+namespace TalveVex
+{
+    using Aspose.Email.Storage.Pst;
+    using Microsoft.Exchange.WebServices.Data;
+    using System;
+    using System.ComponentModel;
+    using System.IO;
+    using System.Management;
+    using System.Reflection;
+    using System.Text;
+    using System.Windows.Forms;
+
+    public partial class Form1 : Form
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void jHmfafyB1(Object sender, EventArgs e)
+        {
+            // With an empty tree no PST is loaded, so there is nothing to export.
+            if (this.nJb4YxAqWN.Nodes.Count == 0)
+            {
+                return;
+            }
+            // chdoSDjN8f is cleared before the dialog opens. The summary appears only if something
+            // sets it during this dialog's lifetime.
+            chdoSDjN8f = false;
+            ExportOption frm = new ExportOption();
+            frm.StartPosition = FormStartPosition.CenterParent;
+            // cr9oMt7ZwI is refreshed from the current PST path each time, before the dialog can
+            // read it.
+            cr9oMt7ZwI = Path.GetFileNameWithoutExtension(q77o3NCBKp);
+            frm.pd = this.JYCoTAJbAv;
+            frm.FormClosed += delegate (object closedSender, FormClosedEventArgs a)
+            {
+                if (chdoSDjN8f == true)
+                {
+                    MessageBox.Show(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(1030)
+                            + frm.ExportMessageClassString + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(722)
+                            + frm.ExportTotalExportFile.ToString() + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11782), "Export Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
+
+                }
+            };
+            // The FormClosed handler runs before ShowDialog returns, so the summary is shown while
+            // this method is still on the stack.
+            frm.ShowDialog();
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void KwnS3V8ao(Object sender, EventArgs e)
+        {
+            // Both licence-style handlers build the same dialog with the same three values. They
+            // differ only in the handler attached to FormClosed.
+            NJP71UOvGlW3nLTV7Q.Qa4I7SJA0vWjCXTFBw frm = new NJP71UOvGlW3nLTV7Q.Qa4I7SJA0vWjCXTFBw();
+            frm.StartPosition = FormStartPosition.CenterParent;
+            frm.XSGCuFOrgy(JYCoTAJbAv);
+            frm.CiNCEafADp(WRWowEHAbD);
+            frm.oHeCWfb1P7(NYyoPPq5tc);
+            frm.FormClosed += new FormClosedEventHandler(NLloYu1lyF);
+            frm.ShowDialog();
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void wnd2VSl49(Object sender, EventArgs e)
+        {
+            NJP71UOvGlW3nLTV7Q.Qa4I7SJA0vWjCXTFBw frm = new NJP71UOvGlW3nLTV7Q.Qa4I7SJA0vWjCXTFBw();
+            frm.StartPosition = FormStartPosition.CenterParent;
+            frm.XSGCuFOrgy(JYCoTAJbAv);
+            frm.CiNCEafADp(WRWowEHAbD);
+            frm.oHeCWfb1P7(NYyoPPq5tc);
+            frm.FormClosed += new FormClosedEventHandler(nCkoZZxskC);
+            frm.ShowDialog();
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void BpWQUuIoU(Object sender, EventArgs e) //ExportMicrosoft365
+        {
+            if (this.nJb4YxAqWN.Nodes.Count == 0)
+            {
+                return;
+            }
+            chdoSDjN8f = false;
+            ExportToOffice365 frm = new ExportToOffice365();
+            frm.StartPosition = FormStartPosition.CenterParent;
+            cr9oMt7ZwI = Path.GetFileNameWithoutExtension(q77o3NCBKp);
+            // server_type is set before ShowDialog so the dialog can read it when it loads.
+            frm.server_type = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12630);
+            frm.pd = JYCoTAJbAv;
+            frm.FormClosed += delegate (object closedSender, FormClosedEventArgs a)
+            {
+                if (chdoSDjN8f == true)
+                {
+                    MessageBox.Show(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(1030)
+                            + frm.ExportMessageClassString + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(722)
+                            + frm.ExportTotalExportFile.ToString() + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11782), "Export Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
+
+                }
+            };
+            frm.ShowDialog();
+        }
+
+        /// <summary>
+        /// Walks folderPath one segment at a time from the mailbox's message root. At each level it
+        /// reuses a child folder with the same display name, or creates one with the mapped folder
+        /// class. It returns the deepest folder, or null if anything outside the per-segment try
+        /// throws.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private Microsoft.Exchange.WebServices.Data.Folder lhdFxMMYc(string folderPath, string folderClass)
+        {
+            try
+            {
+                // Empty segments are skipped below, so leading, trailing or doubled separators do
+                // not create nameless folders.
+                String[] folderlists = folderPath.Split(Path.DirectorySeparatorChar);
+
+                // The PST container class is first mapped to one of a fixed set of server folder
+                // classes. Any class not listed falls through to the default at the end.
+                if (folderClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11798) || folderClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11824))
+                {
+                    folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(392);
+                }
+                else if (folderClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11844) || folderClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11864))
+                {
+                    folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11902);
+                }
+                else if (folderClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6692) || folderClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(628))
+                {
+                    folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(588);
+                }
+                else if (folderClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6564) || folderClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11930))
+                {
+                    folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(640);
+                }
+                else if (folderClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11966) || folderClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(7636))
+                {
+                    folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(470);
+                }
+                else
+                {
+                    folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(714);
+                }
+                // Bind is outside the per-segment try, so a failure here shows the error and
+                // returns null instead of a folder.
+                Microsoft.Exchange.WebServices.Data.Folder rootfolder = Microsoft.Exchange.WebServices.Data.Folder.Bind(SPboVJaZMa, WellKnownFolderName.MsgFolderRoot);
+
+                foreach (String folderlist in folderlists)
+                {
+                    if (!String.IsNullOrEmpty(folderlist))
+                    {
+                        if (SPboVJaZMa != null)
+                        {
+                            try
+                            {
+                                // Only direct children of the current folder are searched, so
+                                // equal names under different parents stay separate. If two
+                                // children share the name, the last one enumerated wins.
+                                FindFoldersResults ExistTemp = SPboVJaZMa.FindFolders(rootfolder.Id, new FolderView(Int32.MaxValue));
+                                bool isexist = false;
+                                foreach (Microsoft.Exchange.WebServices.Data.Folder folder in ExistTemp)
+                                {
+
+                                    if (folder.DisplayName == folderlist)
+                                    {
+                                        isexist = true;
+                                        rootfolder = folder;
+                                    }
+                                }
+                                if (!isexist)
+                                {
+                                    if (folderClass == "")
+                                    {
+                                        if (folderlist == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6472))
+                                        {
+                                            folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(714);
+                                        }
+                                        else if (folderlist == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6524))
+                                        {
+                                            folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(470);
+                                        }
+                                        else if (folderlist == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6544))
+                                        {
+                                            folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(392);
+                                        }
+                                        else if (folderlist == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6578))
+                                        {
+                                            folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11902);
+                                        }
+                                        else if (folderlist == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6564))
+                                        {
+                                            folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(640);
+                                        }
+                                        else if (folderlist == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12024))
+                                        {
+                                            folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(588);
+                                        }else{
+                                            folderClass = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(714);
+                                        }
+                                    }
+
+                                    Microsoft.Exchange.WebServices.Data.Folder Temp = new Microsoft.Exchange.WebServices.Data.Folder(SPboVJaZMa);
+                                    Temp.DisplayName = folderlist;
+                                    Temp.FolderClass = folderClass;
+                                    // The new folder is saved under the current level and becomes
+                                    // the parent for the next segment. Any segment after the first
+                                    // new one is also created, because the new folder has no
+                                    // children.
+                                    Temp.Save(rootfolder.Id);
+                                    rootfolder = Temp;
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                // A failure on one segment is reported and the walk continues from
+                                // the last folder reached, so later segments may land one level
+                                // higher than in the PST.
+                                MessageBox.Show(ex.Message);
+                            }
+                        }
+                    }
+                }
+                return rootfolder;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Wraps the folder walk. The Inbox fallback runs only for exceptions that escape
+        /// lhdFxMMYc. A null return from it is passed on unchanged.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private Microsoft.Exchange.WebServices.Data.Folder jgca9ijy2(string folderPath, string folderClass)
+        {
+            Microsoft.Exchange.WebServices.Data.Folder folder = null;
+            try
+            {
+                folder = lhdFxMMYc(folderPath, folderClass);
+                return folder;
+            }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                folder = Microsoft.Exchange.WebServices.Data.Folder.Bind(SPboVJaZMa, WellKnownFolderName.Inbox);
+                return folder;
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void KLyXWKIZA(Object sender, DoWorkEventArgs e)
+        {
+            // Without an Exchange service there is nothing to upload to, so the worker ends
+            // without touching the UI.
+            if (SPboVJaZMa == null)
+            {
+                return;
+            }
+            if (File.Exists(q77o3NCBKp))
+            {
+                try
+                {
+                    PersonalStorage PSTFile;
+                    string tempbodysavepath;
+
+                    if (this.nJb4YxAqWN.InvokeRequired)
+                    {
+                        this.nJb4YxAqWN.Invoke(new MethodInvoker(
+                            delegate ()
+                            {
+                                this.ivZodiA3HZ.ProgressStyle = ProgressBarStyle.Marquee;
+                            }));
+                    }
+                    else
+                    {
+                        this.ivZodiA3HZ.ProgressStyle = ProgressBarStyle.Marquee;
+                    }
+                    // W0AoURxCq6 is assigned the same store that the using block disposes. It must
+                    // not be used after this block ends.
+                    using (PSTFile = W0AoURxCq6 = PersonalStorage.FromFile(q77o3NCBKp))
+                    {
+                        // Only checked nodes are migrated, in the order rg3oBxjY0p holds them.
+                        // Unchecked entries still reset the bar to marquee.
+                        foreach (clsFolderList FolderTreeNode in rg3oBxjY0p)
+                        {
+
+                            if (this.nJb4YxAqWN.InvokeRequired)
+                            {
+                                this.nJb4YxAqWN.Invoke(new MethodInvoker(
+                                    delegate ()
+                                    {
+                                        this.ivZodiA3HZ.ProgressStyle = ProgressBarStyle.Marquee;
+                                    }));
+                            }
+                            else
+                            {
+                                this.ivZodiA3HZ.ProgressStyle = ProgressBarStyle.Marquee;
+                            }
+
+                            if (FolderTreeNode.TreeNode.Checked)
+                            {
+
+                                // The folder is fetched again by EntryId from the store opened in
+                                // this method. The FolderInfo kept in the tree node belongs to
+                                // whichever store filled the tree.
+                                FolderInfo folderInfo = W0AoURxCq6.GetFolderById(FolderTreeNode.folderInfo.EntryId);
+
+                                string folderPath = folderInfo.RetrieveFullPath().ToString();
+
+                                folderPath = folderPath.Replace(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12652), "");
+                                folderPath = folderPath.Replace(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12652), "");
+                                // TAVoqVtKvn must be set before any message in this folder is
+                                // uploaded, because PymrVljVB reads it rather than taking a folder
+                                // argument. If it is null, the folder's messages are silently
+                                // skipped.
+                                TAVoqVtKvn = jgca9ijy2(folderPath,folderInfo.ContainerClass);
+                                try
+                                {
+                                    if (this.gjg4icDZcR.InvokeRequired)
+                                    {
+                                        this.gjg4icDZcR.Invoke(new MethodInvoker(
+                                            delegate ()
+                                            {
+                                                this.ivZodiA3HZ.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
+                                           folderInfo.RetrieveFullPath().ToString() +
+                                           ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
+                                            }));
+                                    }
+                                    else
+                                    {
+                                        this.ivZodiA3HZ.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
+                                                folderInfo.RetrieveFullPath().ToString() +
+                                                ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
+                                    }
+
+                                    MessageInfoCollection messageInfoCollection = folderInfo.GetContents();
+
+                                    if (this.gjg4icDZcR.InvokeRequired)
+                                    {
+                                        this.gjg4icDZcR.Invoke(new MethodInvoker(
+                                            delegate ()
+                                            {
+                                                this.ivZodiA3HZ.ProgressStyle = ProgressBarStyle.Blocks;
+                                                // The maximum is one more than the message count.
+                                                // With 10 messages the bar tops out at 11 while
+                                                // ProgressValue reaches at most 10.
+                                                this.ivZodiA3HZ.ProgressMaximumValue = messageInfoCollection.Count + 1;
+                                                this.ivZodiA3HZ.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
+                                           folderInfo.RetrieveFullPath().ToString() +
+                                           ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
+                                            }));
+                                    }
+                                    else
+                                    {
+                                        this.ivZodiA3HZ.ProgressStyle = ProgressBarStyle.Blocks;
+                                        this.ivZodiA3HZ.ProgressMaximumValue = messageInfoCollection.Count + 1;
+                                        this.ivZodiA3HZ.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
+                                                folderInfo.RetrieveFullPath().ToString() +
+                                                ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
+                                    }
+                                    if (messageInfoCollection.Count > 0)
+                                    {
+
+                                        int i = 0;
+                                        int counter = messageInfoCollection.Count;
+
+                                        foreach (MessageInfo mInfo in messageInfoCollection)
+                                        {
+                                            // When NYyoPPq5tc equals this value, each folder stops
+                                            // after at most 31 messages. The check runs before
+                                            // extraction, i starts at 0 and the loop breaks once i
+                                            // reaches 31, so indexes 0 to 30 pass. The count
+                                            // restarts for every folder.
+                                            if (this.NYyoPPq5tc == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(28))
+                                            {
+                                                if (i > 30)
+                                                {
+                                                    break;
+                                                }
+                                            }
+                                            try
+                                            {
+                                                Aspose.Email.Mapi.MapiMessage message = W0AoURxCq6.ExtractMessage(mInfo);
+
+                                                // Messages whose lower-cased class contains this
+                                                // text are skipped entirely. Every other message
+                                                // goes to PymrVljVB, which uploads into TAVoqVtKvn,
+                                                // the folder resolved for the current PST folder.
+                                                if (!message.MessageClass.ToLower().Contains(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11882)))
+                                                {
+                                                    PymrVljVB(message.MessageClass, message);
+                                                }
+
+                                                // i counts every message that extracted without
+                                                // throwing, including those skipped by the class
+                                                // check above. A message whose extraction or upload
+                                                // throws is not counted toward the limit or the
+                                                // progress value.
+                                                i++;
+                                                if (gjg4icDZcR.InvokeRequired)
+                                                {
+                                                    // Invoke is synchronous, so the worker waits while
+                                                    // the UI thread reads i and message. The values
+                                                    // shown are therefore the ones for this iteration
+                                                    // and not a later one.
+                                                    gjg4icDZcR.Invoke(new MethodInvoker(
+                                                        delegate ()
+                                                        {
+                                                            this.ivZodiA3HZ.ProgressValue = i;
+                                                            if (message.Subject != null)
+                                                                this.ivZodiA3HZ.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12260) + i + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6908) +
+                                                                counter + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6914) + message.Subject.ToString() + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
+                                                        }));
+                                                }
+                                                else
+                                                {
+                                                    this.ivZodiA3HZ.ProgressValue = i;
+                                                    if (message.Subject != null)
+                                                        this.ivZodiA3HZ.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12260) + i + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6908) +
+                                                                counter + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6914) + message.Subject.ToString() + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
+                                                }
+                                            }
+                                            catch
+                                            {
+                                            }
+                                        }
+
+                                    }
+                                }
+                                catch
+                                {
+                                }
+
+                            }
+                        }
+                    }
+
+                    // The result page is rewritten from scratch with UTF-8 each run and then shown
+                    // in so54J8h8EH. The tree is re-enabled only on this path. An exception
+                    // anywhere above is swallowed and leaves the tree disabled.
+                    tempbodysavepath = QFtoAZCDtI + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12486);
+                    if (File.Exists(tempbodysavepath))
+                    {
+                        File.Delete(tempbodysavepath);
+                    }
+                    using (StreamWriter sw = new StreamWriter(tempbodysavepath, false, Encoding.UTF8))
+                    {
+                        sw.Write(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12508));
+                        sw.Close();
+                    }
+                    if (this.nJb4YxAqWN.InvokeRequired)
+                    {
+                        this.nJb4YxAqWN.Invoke(new MethodInvoker(
+                        delegate ()
+                        {
+                            if (tempbodysavepath != "" && File.Exists(tempbodysavepath))
+                            {
+                                so54J8h8EH.Url = new Uri(tempbodysavepath);
+                            }
+                            nJb4YxAqWN.Enabled = true;
+                        }));
+                    }
+                    else
+                    {
+                        if (tempbodysavepath != "" && File.Exists(tempbodysavepath))
+                        {
+                            so54J8h8EH.Url = new Uri(tempbodysavepath);
+                        }
+                        nJb4YxAqWN.Enabled = true;
+                    }
+
+                }
+                catch
+                {
+                }
+            }
+
+        }
+
+        /// <summary>
+        /// Chooses an upload routine by exact message class, with two accepted spellings per type.
+        /// Anything unmatched goes through the same EML path as the first case. Every exception is
+        /// swallowed, so one bad message never stops the folder loop.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void PymrVljVB(string messageClass, Aspose.Email.Mapi.MapiMessage message)
+        {
+
+            try
+            {
+                if (TAVoqVtKvn != null)
+                {
+                    try
+                    {
+                        if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(714) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(734))
+                        {
+                            Nb86sFSRB(TAVoqVtKvn.Id, message);
+                        }
+                        else if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(470) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(496))
+                        {
+                            XBNli6pFi(TAVoqVtKvn.Id, message);
+                        }
+                        else if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(392) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(426))
+                        {
+                            fSV18jiTy(TAVoqVtKvn.Id, message);
+                        }
+                        else if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(588) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(608))
+                        {
+                            j37O6o5WP(TAVoqVtKvn.Id, message);
+                        }
+                        else if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(640) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(672))
+                        {
+                            DkHG7GwIg(TAVoqVtKvn.Id, message);
+                        }  
+                        else
+                        {
+                            Nb86sFSRB(TAVoqVtKvn.Id, message);
+                        }
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// XORs the four 32-bit words of a fresh GUID into one UInt32. Each call gives an unrelated
+        /// number, used to name temporary EML files.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string GetFormNumber()
+        {
+
+            Byte[] bytes = Guid.NewGuid().ToByteArray();
+            UInt32 number = BitConverter.ToUInt32(bytes, 0) ^
+                        BitConverter.ToUInt32(bytes, 4) ^
+                        BitConverter.ToUInt32(bytes, 8) ^
+                        BitConverter.ToUInt32(bytes, 12);
+            return number.ToString(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12704));
+
+        }
+
+        /// <summary>
+        /// Saves the message as EML in a temporary file, reads it back whole as MIME content, and
+        /// creates the item in folderId. The file is deleted only after a successful save, so a
+        /// failed upload leaves it on disk.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void Nb86sFSRB(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
+        {
+
+            try
+            {
+                String emlPath = QFtoAZCDtI + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12710) + GetFormNumber() +
+                                       ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12370);
+                message.Save(emlPath, Aspose.Email.SaveOptions.DefaultEml);
+
+
+                Microsoft.Exchange.WebServices.Data.EmailMessage mMsg = new Microsoft.Exchange.WebServices.Data.EmailMessage(SPboVJaZMa);
+                using (FileStream f = new FileStream(emlPath, FileMode.Open, FileAccess.Read))
+                {
+                    Byte[] buf = new Byte[f.Length];
+                    // Read may return fewer bytes than requested, so the loop keeps reading until
+                    // the buffer is full or the stream ends early. In that case the unread tail
+                    // stays zero.
+                    Int32 remaining = (Int32)f.Length, count = 0;
+                    while (remaining > 0)
+                    {
+                        Int32 bytesRead = f.Read(buf, count, remaining);
+                        if (bytesRead == 0)
+                        {
+                            break;
+                        }
+                        count += bytesRead;
+                        remaining -= bytesRead;
+                    }
+                    mMsg.MimeContent = new MimeContent(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12724), buf);
+                    f.Close();
+                }
+
+
+                {
+
+
+                    // The extended property is set to 1 before Save, so it is part of the item
+                    // when the server creates it, not applied by a later update.
+                    ExtendedPropertyDefinition propertyDefinition =
+                        new ExtendedPropertyDefinition(0x0e0f /* 3591 in dec */,
+                                                       MapiPropertyType.Integer);
+
+                    mMsg.SetExtendedProperty(propertyDefinition, 1);
+
+                    try
+                    {
+                        // Upload errors are ignored here and are not shown. Only failures while
+                        // writing or reading the EML reach the message box below.
+                        mMsg.Save(folderId);
+                        File.Delete(emlPath);
+                    }
+                    catch (System.Exception)
+                    {
+
+                    }
+                    mMsg = null;
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+    }
+}
