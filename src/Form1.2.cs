@@ -12,7 +12,6 @@ using System.Net.Mail;
 using Microsoft.Exchange.WebServices.Data;
 using System.Net.Security;
 using Aspose.Email;
-using MarkupConverter;
 using System.Management;
 using System.Security.Permissions;
 
@@ -32,7 +31,7 @@ namespace TalveVex
 
         private void SelectPST(object sender, EventArgs e)
         {
-            Fytxn7HJH(null, null);
+            miBrowsePST_Click(null, null);
         }
 
         //opens the pst file or creates a new one when it is missing or unreadable
@@ -42,20 +41,20 @@ namespace TalveVex
             // so folders can be added.
             if (!File.Exists(pstPath))
             {
-                OKRojmtAkk = PersonalStorage.Create(pstPath, FileFormatVersion.Unicode);
+                oPST = PersonalStorage.Create(pstPath, FileFormatVersion.Unicode);
             }
             else
             {
                 try
                 {
-                    OKRojmtAkk = PersonalStorage.FromFile(pstPath, true);
+                    oPST = PersonalStorage.FromFile(pstPath, true);
                 }
                 catch
                 {
                     // Any failure to open, such as a corrupt or locked file, deletes it and starts
                     // an empty store at the same path, so its contents are lost.
                     File.Delete(pstPath);
-                    OKRojmtAkk = PersonalStorage.Create(pstPath, FileFormatVersion.Unicode);
+                    oPST = PersonalStorage.Create(pstPath, FileFormatVersion.Unicode);
                 }
             }
 
@@ -63,18 +62,18 @@ namespace TalveVex
             // leaves the store as opened.
             if (displayName != "")
             {
-                OKRojmtAkk.Store.ChangeDisplayName(displayName);
+                oPST.Store.ChangeDisplayName(displayName);
                 // Folder creation can throw when the store already has these folders, and that is
                 // ignored so a reopened file keeps its existing folders.
                 try
                 {
-                    OKRojmtAkk.CreatePredefinedFolder("Journal", StandardIpmFolder.Journal);
-                    OKRojmtAkk.CreatePredefinedFolder("Inbox", StandardIpmFolder.Inbox);
-                    OKRojmtAkk.CreatePredefinedFolder("Outbox", StandardIpmFolder.Outbox);
-                    OKRojmtAkk.CreatePredefinedFolder("Calendar", StandardIpmFolder.Appointments);
-                    OKRojmtAkk.CreatePredefinedFolder("Tasks", StandardIpmFolder.Tasks);
-                    OKRojmtAkk.CreatePredefinedFolder("Notes", StandardIpmFolder.Notes);
-                    OKRojmtAkk.CreatePredefinedFolder("Deleted Items", StandardIpmFolder.DeletedItems);
+                    oPST.CreatePredefinedFolder("Journal", StandardIpmFolder.Journal);
+                    oPST.CreatePredefinedFolder("Inbox", StandardIpmFolder.Inbox);
+                    oPST.CreatePredefinedFolder("Outbox", StandardIpmFolder.Outbox);
+                    oPST.CreatePredefinedFolder("Calendar", StandardIpmFolder.Appointments);
+                    oPST.CreatePredefinedFolder("Tasks", StandardIpmFolder.Tasks);
+                    oPST.CreatePredefinedFolder("Notes", StandardIpmFolder.Notes);
+                    oPST.CreatePredefinedFolder("Deleted Items", StandardIpmFolder.DeletedItems);
                 }
                 catch
                 {
@@ -82,11 +81,36 @@ namespace TalveVex
             }
         }
 
+        /// <summary>
+        /// Exports the checked folders of the open PST, with their messages, into a new PST in
+        /// exportFolder named after the open one, and returns the number of messages written.
+        /// </summary>
+        public int ExportCheckedFoldersToPST(string exportFolder)
+        {
+            int total = 0;
+            szExportFolder = exportFolder;
+            CreatePST(getPSTPath(exportFolder), cr9oMt7ZwI);
+            foreach (clsFolderList item in FolderInfoList.Where(f => f.TreeNode.Checked))
+            {
+                string path = item.folderInfo.RetrieveFullPath().TrimStart(Path.DirectorySeparatorChar);
+                NewFileCreated(path, item.folderInfo.DisplayName);
+                Folderpath(path);
+                foreach (MessageInfo messageInfo in item.folderInfo.GetContents())
+                {
+                    FolderInfo.AddMessage(PST.ExtractMessage(messageInfo));
+                    total++;
+                }
+            }
+            ClosePST();
+            chdoSDjN8f = true;
+            return total;
+        }
+
         private void ClosePST()
         {
             try
             {
-                OKRojmtAkk.Dispose();
+                oPST.Dispose();
             }
             catch
             {
@@ -95,7 +119,7 @@ namespace TalveVex
 
         public string getPSTPath(string SelectedFolder)
         {
-            string strTheCompleteFileName = mJ9obdUciA + @"\" + cr9oMt7ZwI + ".pst";
+            string strTheCompleteFileName = szExportFolder + @"\" + cr9oMt7ZwI + ".pst";
             //timeKey is used to create a new pst file when an existing pst is selcted
             if (File.Exists(strTheCompleteFileName))
             {
@@ -107,7 +131,7 @@ namespace TalveVex
                 timeKey = timeKey.Replace(@" ", "");
                 timeKey = timeKey.Replace(@":", "");
                 // Only one suffix is tried; two calls within the same second give the same name.
-                strTheCompleteFileName = mJ9obdUciA + @"\" + cr9oMt7ZwI + timeKey + ".pst";
+                strTheCompleteFileName = szExportFolder + @"\" + cr9oMt7ZwI + timeKey + ".pst";
             }
             return strTheCompleteFileName;
 
@@ -141,10 +165,10 @@ namespace TalveVex
             }
             // The walk starts at the root and descends one level per segment, so segment order
             // matters.
-            FolderInfo fInboxFolder = OKRojmtAkk.RootFolder;
+            FolderInfo fInboxFolder = oPST.RootFolder;
             foreach (string splits in docPath)
             {
-                if (OKRojmtAkk != null)
+                if (oPST != null)
                 {
                     try
                     {
@@ -210,7 +234,7 @@ namespace TalveVex
 
 
             // The root's path is returned, not the path of the folder just reached.
-            return OKRojmtAkk.RootFolder.RetrieveFullPath();
+            return oPST.RootFolder.RetrieveFullPath();
         }
 
         private string Folderpath(string selectedFolder)
@@ -219,10 +243,10 @@ namespace TalveVex
             {
                 // Unlike NewFileCreated, this walk creates folders without a type.
                 string[] docPath = selectedFolder.Split(Path.DirectorySeparatorChar);
-                FolderInfo fInboxFolder = OKRojmtAkk.RootFolder;
+                FolderInfo fInboxFolder = oPST.RootFolder;
                 foreach (string splits in docPath)
                 {
-                    if (OKRojmtAkk != null)
+                    if (oPST != null)
                     {
                         try
                         {
@@ -247,12 +271,12 @@ namespace TalveVex
                 }
                 // The reached folder is kept in a field for later use; if the walk throws before
                 // this, the value from an earlier call is returned.
-                TlYoJIdUpD = fInboxFolder;
+                FolderInfo = fInboxFolder;
             }
             catch { }
 
 
-            return TlYoJIdUpD.RetrieveFullPath();
+            return FolderInfo.RetrieveFullPath();
         }
     }
 }

@@ -16,7 +16,7 @@ namespace TalveVex
         private void jHmfafyB1(Object sender, EventArgs e)
         {
             // With an empty tree no PST is loaded, so there is nothing to export.
-            if (this.nJb4YxAqWN.Nodes.Count == 0)
+            if (this.treeView1.Nodes.Count == 0)
             {
                 return;
             }
@@ -27,8 +27,8 @@ namespace TalveVex
             frm.StartPosition = FormStartPosition.CenterParent;
             // cr9oMt7ZwI is refreshed from the current PST path each time, before the dialog can
             // read it.
-            cr9oMt7ZwI = Path.GetFileNameWithoutExtension(q77o3NCBKp);
-            frm.pd = this.JYCoTAJbAv;
+            cr9oMt7ZwI = Path.GetFileNameWithoutExtension(szPSTFileName);
+            frm.pd = this.pd;
             frm.FormClosed += delegate (object closedSender, FormClosedEventArgs a)
             {
                 if (chdoSDjN8f == true)
@@ -51,8 +51,8 @@ namespace TalveVex
             // differ only in the handler attached to FormClosed.
             NJP71UOvGlW3nLTV7Q.Qa4I7SJA0vWjCXTFBw frm = new NJP71UOvGlW3nLTV7Q.Qa4I7SJA0vWjCXTFBw();
             frm.StartPosition = FormStartPosition.CenterParent;
-            frm.XSGCuFOrgy(JYCoTAJbAv);
-            frm.CiNCEafADp(WRWowEHAbD);
+            frm.XSGCuFOrgy(pd);
+            frm.CiNCEafADp(szOasisAssemblyVer);
             frm.oHeCWfb1P7(NYyoPPq5tc);
             frm.FormClosed += new FormClosedEventHandler(NLloYu1lyF);
             frm.ShowDialog();
@@ -63,27 +63,40 @@ namespace TalveVex
         {
             NJP71UOvGlW3nLTV7Q.Qa4I7SJA0vWjCXTFBw frm = new NJP71UOvGlW3nLTV7Q.Qa4I7SJA0vWjCXTFBw();
             frm.StartPosition = FormStartPosition.CenterParent;
-            frm.XSGCuFOrgy(JYCoTAJbAv);
-            frm.CiNCEafADp(WRWowEHAbD);
+            frm.XSGCuFOrgy(pd);
+            frm.CiNCEafADp(szOasisAssemblyVer);
             frm.oHeCWfb1P7(NYyoPPq5tc);
             frm.FormClosed += new FormClosedEventHandler(nCkoZZxskC);
             frm.ShowDialog();
         }
 
+        /// <summary>
+        /// Both licence dialogs hand their licence state back when they close.
+        /// </summary>
+        private void NLloYu1lyF(object sender, FormClosedEventArgs e)
+        {
+            NYyoPPq5tc = ((NJP71UOvGlW3nLTV7Q.Qa4I7SJA0vWjCXTFBw)sender).LicenceState;
+        }
+
+        private void nCkoZZxskC(object sender, FormClosedEventArgs e)
+        {
+            NLloYu1lyF(sender, e);
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void BpWQUuIoU(Object sender, EventArgs e) //ExportMicrosoft365
         {
-            if (this.nJb4YxAqWN.Nodes.Count == 0)
+            if (this.treeView1.Nodes.Count == 0)
             {
                 return;
             }
             chdoSDjN8f = false;
             ExportToOffice365 frm = new ExportToOffice365();
             frm.StartPosition = FormStartPosition.CenterParent;
-            cr9oMt7ZwI = Path.GetFileNameWithoutExtension(q77o3NCBKp);
+            cr9oMt7ZwI = Path.GetFileNameWithoutExtension(szPSTFileName);
             // server_type is set before ShowDialog so the dialog can read it when it loads.
             frm.server_type = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12630);
-            frm.pd = JYCoTAJbAv;
+            frm.pd = pd;
             frm.FormClosed += delegate (object closedSender, FormClosedEventArgs a)
             {
                 if (chdoSDjN8f == true)
@@ -95,6 +108,22 @@ namespace TalveVex
                 }
             };
             frm.ShowDialog();
+        }
+
+        /// <summary>
+        /// Migrates the checked folders into the mailbox of exchangeService on a background worker,
+        /// while the progress form shows and the tree is disabled.
+        /// </summary>
+        public void ExportToMicrosoft365(ExchangeService exchangeService)
+        {
+            service = exchangeService;
+            LogonStatus = true;
+            treeView1.Enabled = false;
+            ShowProgress();
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.DoWork += KLyXWKIZA;
+            worker.RunWorkerCompleted += delegate { searchMsgForm.Close(); };
+            worker.RunWorkerAsync();
         }
 
         /// <summary>
@@ -140,20 +169,20 @@ namespace TalveVex
                 }
                 // Bind is outside the per-segment try, so a failure here shows the error and
                 // returns null instead of a folder.
-                Microsoft.Exchange.WebServices.Data.Folder rootfolder = Microsoft.Exchange.WebServices.Data.Folder.Bind(SPboVJaZMa, WellKnownFolderName.MsgFolderRoot);
+                Microsoft.Exchange.WebServices.Data.Folder rootfolder = Microsoft.Exchange.WebServices.Data.Folder.Bind(service, WellKnownFolderName.MsgFolderRoot);
 
                 foreach (String folderlist in folderlists)
                 {
                     if (!String.IsNullOrEmpty(folderlist))
                     {
-                        if (SPboVJaZMa != null)
+                        if (service != null)
                         {
                             try
                             {
                                 // Only direct children of the current folder are searched, so
                                 // equal names under different parents stay separate. If two
                                 // children share the name, the last one enumerated wins.
-                                FindFoldersResults ExistTemp = SPboVJaZMa.FindFolders(rootfolder.Id, new FolderView(Int32.MaxValue));
+                                FindFoldersResults ExistTemp = service.FindFolders(rootfolder.Id, new FolderView(Int32.MaxValue));
                                 bool isexist = false;
                                 foreach (Microsoft.Exchange.WebServices.Data.Folder folder in ExistTemp)
                                 {
@@ -196,7 +225,7 @@ namespace TalveVex
                                         }
                                     }
 
-                                    Microsoft.Exchange.WebServices.Data.Folder Temp = new Microsoft.Exchange.WebServices.Data.Folder(SPboVJaZMa);
+                                    Microsoft.Exchange.WebServices.Data.Folder Temp = new Microsoft.Exchange.WebServices.Data.Folder(service);
                                     Temp.DisplayName = folderlist;
                                     Temp.FolderClass = folderClass;
                                     // The new folder is saved under the current level and becomes
@@ -242,7 +271,7 @@ namespace TalveVex
             catch (System.Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                folder = Microsoft.Exchange.WebServices.Data.Folder.Bind(SPboVJaZMa, WellKnownFolderName.Inbox);
+                folder = Microsoft.Exchange.WebServices.Data.Folder.Bind(service, WellKnownFolderName.Inbox);
                 return folder;
             }
         }
@@ -252,49 +281,49 @@ namespace TalveVex
         {
             // Without an Exchange service there is nothing to upload to, so the worker ends
             // without touching the UI.
-            if (SPboVJaZMa == null)
+            if (service == null)
             {
                 return;
             }
-            if (File.Exists(q77o3NCBKp))
+            if (File.Exists(szPSTFileName))
             {
                 try
                 {
                     PersonalStorage PSTFile;
                     string tempbodysavepath;
 
-                    if (this.nJb4YxAqWN.InvokeRequired)
+                    if (this.treeView1.InvokeRequired)
                     {
-                        this.nJb4YxAqWN.Invoke(new MethodInvoker(
+                        this.treeView1.Invoke(new MethodInvoker(
                             delegate ()
                             {
-                                this.ivZodiA3HZ.ProgressStyle = ProgressBarStyle.Marquee;
+                                this.searchMsgForm.ProgressStyle = ProgressBarStyle.Marquee;
                             }));
                     }
                     else
                     {
-                        this.ivZodiA3HZ.ProgressStyle = ProgressBarStyle.Marquee;
+                        this.searchMsgForm.ProgressStyle = ProgressBarStyle.Marquee;
                     }
-                    // W0AoURxCq6 is assigned the same store that the using block disposes. It must
+                    // FPST is assigned the same store that the using block disposes. It must
                     // not be used after this block ends.
-                    using (PSTFile = W0AoURxCq6 = PersonalStorage.FromFile(q77o3NCBKp))
+                    using (PSTFile = FPST = PersonalStorage.FromFile(szPSTFileName))
                     {
-                        // Only checked nodes are migrated, in the order rg3oBxjY0p holds them.
+                        // Only checked nodes are migrated, in the order FolderInfoList holds them.
                         // Unchecked entries still reset the bar to marquee.
-                        foreach (clsFolderList FolderTreeNode in rg3oBxjY0p)
+                        foreach (clsFolderList FolderTreeNode in FolderInfoList)
                         {
 
-                            if (this.nJb4YxAqWN.InvokeRequired)
+                            if (this.treeView1.InvokeRequired)
                             {
-                                this.nJb4YxAqWN.Invoke(new MethodInvoker(
+                                this.treeView1.Invoke(new MethodInvoker(
                                     delegate ()
                                     {
-                                        this.ivZodiA3HZ.ProgressStyle = ProgressBarStyle.Marquee;
+                                        this.searchMsgForm.ProgressStyle = ProgressBarStyle.Marquee;
                                     }));
                             }
                             else
                             {
-                                this.ivZodiA3HZ.ProgressStyle = ProgressBarStyle.Marquee;
+                                this.searchMsgForm.ProgressStyle = ProgressBarStyle.Marquee;
                             }
 
                             if (FolderTreeNode.TreeNode.Checked)
@@ -303,58 +332,58 @@ namespace TalveVex
                                 // The folder is fetched again by EntryId from the store opened in
                                 // this method. The FolderInfo kept in the tree node belongs to
                                 // whichever store filled the tree.
-                                FolderInfo folderInfo = W0AoURxCq6.GetFolderById(FolderTreeNode.folderInfo.EntryId);
+                                FolderInfo folderInfo = FPST.GetFolderById(FolderTreeNode.folderInfo.EntryId);
 
                                 string folderPath = folderInfo.RetrieveFullPath().ToString();
 
                                 folderPath = folderPath.Replace(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12652), "");
                                 folderPath = folderPath.Replace(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12652), "");
-                                // TAVoqVtKvn must be set before any message in this folder is
+                                // MailboxEWSFolder must be set before any message in this folder is
                                 // uploaded, because PymrVljVB reads it rather than taking a folder
                                 // argument. If it is null, the folder's messages are silently
                                 // skipped.
-                                TAVoqVtKvn = jgca9ijy2(folderPath,folderInfo.ContainerClass);
+                                MailboxEWSFolder = jgca9ijy2(folderPath,folderInfo.ContainerClass);
                                 try
                                 {
-                                    if (this.gjg4icDZcR.InvokeRequired)
+                                    if (this.olvMessages.InvokeRequired)
                                     {
-                                        this.gjg4icDZcR.Invoke(new MethodInvoker(
+                                        this.olvMessages.Invoke(new MethodInvoker(
                                             delegate ()
                                             {
-                                                this.ivZodiA3HZ.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
+                                                this.searchMsgForm.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
                                            folderInfo.RetrieveFullPath().ToString() +
                                            ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                             }));
                                     }
                                     else
                                     {
-                                        this.ivZodiA3HZ.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
+                                        this.searchMsgForm.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
                                                 folderInfo.RetrieveFullPath().ToString() +
                                                 ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                     }
 
                                     MessageInfoCollection messageInfoCollection = folderInfo.GetContents();
 
-                                    if (this.gjg4icDZcR.InvokeRequired)
+                                    if (this.olvMessages.InvokeRequired)
                                     {
-                                        this.gjg4icDZcR.Invoke(new MethodInvoker(
+                                        this.olvMessages.Invoke(new MethodInvoker(
                                             delegate ()
                                             {
-                                                this.ivZodiA3HZ.ProgressStyle = ProgressBarStyle.Blocks;
+                                                this.searchMsgForm.ProgressStyle = ProgressBarStyle.Blocks;
                                                 // The maximum is one more than the message count.
                                                 // With 10 messages the bar tops out at 11 while
                                                 // ProgressValue reaches at most 10.
-                                                this.ivZodiA3HZ.ProgressMaximumValue = messageInfoCollection.Count + 1;
-                                                this.ivZodiA3HZ.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
+                                                this.searchMsgForm.ProgressMaximumValue = messageInfoCollection.Count + 1;
+                                                this.searchMsgForm.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
                                            folderInfo.RetrieveFullPath().ToString() +
                                            ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                             }));
                                     }
                                     else
                                     {
-                                        this.ivZodiA3HZ.ProgressStyle = ProgressBarStyle.Blocks;
-                                        this.ivZodiA3HZ.ProgressMaximumValue = messageInfoCollection.Count + 1;
-                                        this.ivZodiA3HZ.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
+                                        this.searchMsgForm.ProgressStyle = ProgressBarStyle.Blocks;
+                                        this.searchMsgForm.ProgressMaximumValue = messageInfoCollection.Count + 1;
+                                        this.searchMsgForm.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
                                                 folderInfo.RetrieveFullPath().ToString() +
                                                 ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                     }
@@ -380,11 +409,11 @@ namespace TalveVex
                                             }
                                             try
                                             {
-                                                Aspose.Email.Mapi.MapiMessage message = W0AoURxCq6.ExtractMessage(mInfo);
+                                                Aspose.Email.Mapi.MapiMessage message = FPST.ExtractMessage(mInfo);
 
                                                 // Messages whose lower-cased class contains this
                                                 // text are skipped entirely. Every other message
-                                                // goes to PymrVljVB, which uploads into TAVoqVtKvn,
+                                                // goes to PymrVljVB, which uploads into MailboxEWSFolder,
                                                 // the folder resolved for the current PST folder.
                                                 if (!message.MessageClass.ToLower().Contains(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11882)))
                                                 {
@@ -397,26 +426,26 @@ namespace TalveVex
                                                 // throws is not counted toward the limit or the
                                                 // progress value.
                                                 i++;
-                                                if (gjg4icDZcR.InvokeRequired)
+                                                if (olvMessages.InvokeRequired)
                                                 {
                                                     // Invoke is synchronous, so the worker waits while
                                                     // the UI thread reads i and message. The values
                                                     // shown are therefore the ones for this iteration
                                                     // and not a later one.
-                                                    gjg4icDZcR.Invoke(new MethodInvoker(
+                                                    olvMessages.Invoke(new MethodInvoker(
                                                         delegate ()
                                                         {
-                                                            this.ivZodiA3HZ.ProgressValue = i;
+                                                            this.searchMsgForm.ProgressValue = i;
                                                             if (message.Subject != null)
-                                                                this.ivZodiA3HZ.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12260) + i + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6908) +
+                                                                this.searchMsgForm.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12260) + i + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6908) +
                                                                 counter + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6914) + message.Subject.ToString() + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                                         }));
                                                 }
                                                 else
                                                 {
-                                                    this.ivZodiA3HZ.ProgressValue = i;
+                                                    this.searchMsgForm.ProgressValue = i;
                                                     if (message.Subject != null)
-                                                        this.ivZodiA3HZ.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12260) + i + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6908) +
+                                                        this.searchMsgForm.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12260) + i + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6908) +
                                                                 counter + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6914) + message.Subject.ToString() + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                                 }
                                             }
@@ -436,9 +465,9 @@ namespace TalveVex
                     }
 
                     // The result page is rewritten from scratch with UTF-8 each run and then shown
-                    // in so54J8h8EH. The tree is re-enabled only on this path. An exception
+                    // in webBrowser1. The tree is re-enabled only on this path. An exception
                     // anywhere above is swallowed and leaves the tree disabled.
-                    tempbodysavepath = QFtoAZCDtI + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12486);
+                    tempbodysavepath = tempAssemblyFolder + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12486);
                     if (File.Exists(tempbodysavepath))
                     {
                         File.Delete(tempbodysavepath);
@@ -448,25 +477,25 @@ namespace TalveVex
                         sw.Write(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12508));
                         sw.Close();
                     }
-                    if (this.nJb4YxAqWN.InvokeRequired)
+                    if (this.treeView1.InvokeRequired)
                     {
-                        this.nJb4YxAqWN.Invoke(new MethodInvoker(
+                        this.treeView1.Invoke(new MethodInvoker(
                         delegate ()
                         {
                             if (tempbodysavepath != "" && File.Exists(tempbodysavepath))
                             {
-                                so54J8h8EH.Url = new Uri(tempbodysavepath);
+                                webBrowser1.Url = new Uri(tempbodysavepath);
                             }
-                            nJb4YxAqWN.Enabled = true;
+                            treeView1.Enabled = true;
                         }));
                     }
                     else
                     {
                         if (tempbodysavepath != "" && File.Exists(tempbodysavepath))
                         {
-                            so54J8h8EH.Url = new Uri(tempbodysavepath);
+                            webBrowser1.Url = new Uri(tempbodysavepath);
                         }
-                        nJb4YxAqWN.Enabled = true;
+                        treeView1.Enabled = true;
                     }
 
                 }
@@ -488,33 +517,33 @@ namespace TalveVex
 
             try
             {
-                if (TAVoqVtKvn != null)
+                if (MailboxEWSFolder != null)
                 {
                     try
                     {
                         if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(714) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(734))
                         {
-                            Nb86sFSRB(TAVoqVtKvn.Id, message);
+                            Nb86sFSRB(MailboxEWSFolder.Id, message);
                         }
                         else if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(470) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(496))
                         {
-                            XBNli6pFi(TAVoqVtKvn.Id, message);
+                            XBNli6pFi(MailboxEWSFolder.Id, message);
                         }
                         else if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(392) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(426))
                         {
-                            fSV18jiTy(TAVoqVtKvn.Id, message);
+                            fSV18jiTy(MailboxEWSFolder.Id, message);
                         }
                         else if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(588) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(608))
                         {
-                            j37O6o5WP(TAVoqVtKvn.Id, message);
+                            j37O6o5WP(MailboxEWSFolder.Id, message);
                         }
                         else if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(640) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(672))
                         {
-                            DkHG7GwIg(TAVoqVtKvn.Id, message);
+                            DkHG7GwIg(MailboxEWSFolder.Id, message);
                         }  
                         else
                         {
-                            Nb86sFSRB(TAVoqVtKvn.Id, message);
+                            Nb86sFSRB(MailboxEWSFolder.Id, message);
                         }
                     }
                     catch (Exception)
@@ -555,12 +584,12 @@ namespace TalveVex
 
             try
             {
-                String emlPath = QFtoAZCDtI + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12710) + GetFormNumber() +
+                String emlPath = tempAssemblyFolder + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12710) + GetFormNumber() +
                                        ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12370);
                 message.Save(emlPath, Aspose.Email.SaveOptions.DefaultEml);
 
 
-                Microsoft.Exchange.WebServices.Data.EmailMessage mMsg = new Microsoft.Exchange.WebServices.Data.EmailMessage(SPboVJaZMa);
+                Microsoft.Exchange.WebServices.Data.EmailMessage mMsg = new Microsoft.Exchange.WebServices.Data.EmailMessage(service);
                 using (FileStream f = new FileStream(emlPath, FileMode.Open, FileAccess.Read))
                 {
                     Byte[] buf = new Byte[f.Length];
@@ -612,6 +641,46 @@ namespace TalveVex
             {
                 MessageBox.Show(ex.Message);
             }
+        }
+
+        // The four routines below save the message as an item of their kind into folderId, from
+        // the message's own fields.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void XBNli6pFi(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
+        {
+            Contact contact = new Contact(service);
+            contact.DisplayName = message.Subject;
+            contact.EmailAddress = message.SenderEmailAddress;
+            SaveItem(contact, folderId, message);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void fSV18jiTy(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
+        {
+            Appointment appointment = new Appointment(service);
+            appointment.Start = message.DeliveryTime;
+            SaveItem(appointment, folderId, message);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void j37O6o5WP(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
+        {
+            Task task = new Task(service);
+            task.DueDate = message.DeliveryTime;
+            SaveItem(task, folderId, message);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void DkHG7GwIg(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
+        {
+            SaveItem(new PostItem(service), folderId, message);
+        }
+
+        private void SaveItem(Item item, FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
+        {
+            item.Subject = message.Subject;
+            item.Body = message.Body;
+            item.Save(folderId);
         }
     }
 }

@@ -13,9 +13,7 @@ using System.Management;
 using System.Security.Cryptography;
 
 
-using Aspose.Email.Storage.Mbox;
 using Aspose.Email.Storage.Pst;
-using Aspose.Email.PocketOutlook;
 using Aspose.Email.Mapi;
 
 using RTF = System.Windows.Forms.RichTextBox;
@@ -23,8 +21,8 @@ using RTF = System.Windows.Forms.RichTextBox;
 using System.IO.Compression;
 using System.Security.Authentication;
 
-using OLV = Paravit.OLVColumn;
-using FOLV = Paravit.FastObjectListView;
+using OLV = BrightIdeasSoftware.OLVColumn;
+using FOLV = BrightIdeasSoftware.FastObjectListView;
 using WSD = Microsoft.Exchange.WebServices.Data;
 
 using Microsoft.Exchange.WebServices.Data;
@@ -83,6 +81,13 @@ namespace TalveVex
         private string szProductCode = "SAMPLESCODE";
         private string szRegLocation = @"Software\TalveVex";
 
+        // Set by the export once it has written the new PST; jHmfafyB1 shows its summary then.
+        private bool chdoSDjN8f;
+        // The open PST's file name without extension: the name of the exported PST.
+        private string cr9oMt7ZwI;
+        // The licence state; the trial state limits the Microsoft 365 export.
+        private string NYyoPPq5tc;
+
         #endregion [..Global Parameter..]
 
         #region [..Designer Controls..]
@@ -119,12 +124,12 @@ namespace TalveVex
         private System.Windows.Forms.ColumnHeader columnHeader1;
         private System.Windows.Forms.ColumnHeader columnHeader2;
         private System.Windows.Forms.ColumnHeader columnHeader3;
-        private Paravit.FastObjectListView olvMessages;
-        private Paravit.OLVColumn colFileName;
-        private Paravit.OLVColumn colFileName_ft;
-        private Paravit.OLVColumn olvColumn3;
-        private Paravit.OLVColumn olvColumn4;
-        private Paravit.OLVColumn olvColumn5;
+        private BrightIdeasSoftware.FastObjectListView olvMessages;
+        private BrightIdeasSoftware.OLVColumn colFileName;
+        private BrightIdeasSoftware.OLVColumn colFileName_ft;
+        private BrightIdeasSoftware.OLVColumn olvColumn3;
+        private BrightIdeasSoftware.OLVColumn olvColumn4;
+        private BrightIdeasSoftware.OLVColumn olvColumn5;
         private System.Windows.Forms.ImageList imageListMessages;
         private System.Windows.Forms.WebBrowser webBrowser1;
         private System.Windows.Forms.TabControl tabControl1;
@@ -170,13 +175,29 @@ namespace TalveVex
             pd.RegLocation = @"Software\TalveVex";
         }
 
+        /// <summary>
+        /// Sets up the work folder and the licence state, which starts as the trial state.
+        /// </summary>
+        private void InitProductInfo()
+        {
+            tempAssemblyFolder = Path.Combine(Path.GetTempPath(), "TalveVex") + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(tempAssemblyFolder);
+            NYyoPPq5tc = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(28);
+        }
+
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            Licence_Check_Point_Step2();
+            InitImageViewer();
+        }
+
         private void InitImageViewer()
         {
             this.columnHeader1.ImageKey = "attachment_24_16.png";
             this.colFileName_ft.ImageKey = "message_24_16.png";
 
-            this.colFileName.ImageGetter = new Paravit.ImageGetterDelegate(CheckAttachmentIcon);
-            colFileName_ft.ImageGetter = new Paravit.ImageGetterDelegate(GetFTIcon);
+            this.colFileName.ImageGetter = new BrightIdeasSoftware.ImageGetterDelegate(CheckAttachmentIcon);
+            colFileName_ft.ImageGetter = new BrightIdeasSoftware.ImageGetterDelegate(GetFTIcon);
         }
 
         /// <summary>
@@ -348,6 +369,81 @@ namespace TalveVex
             { MessageBox.Show(ex.Message); }
         }
 
+        /// <summary>
+        /// Shows a new progress form; closing it cancels the running job.
+        /// </summary>
+        private void ShowProgress()
+        {
+            searchMsgForm = new AlertForm();
+            searchMsgForm.FormClosed += SearchMsgForm_FormClosed;
+            searchMsgForm.Show(this);
+        }
+
+        /// <summary>
+        /// Opens the PST the load dialog chose and fills the tree with its folders on BGW_MainFolder.
+        /// </summary>
+        private void frm_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            BrowseLoadDialog frm = (BrowseLoadDialog)sender;
+            if (string.IsNullOrEmpty(frm.FileName))
+                return;
+            try
+            {
+                szPSTFileName = frm.FileName;
+                PST = PersonalStorage.FromFile(szPSTFileName);
+                treeView1.Nodes.Clear();
+                FolderInfoList.Clear();
+                TreeNode rootNode = treeView1.Nodes.Add(Path.GetFileNameWithoutExtension(szPSTFileName));
+                rootNode.Checked = true;
+                rootNode.Expand();
+
+                if (BGW_MainFolder == null)
+                {
+                    BGW_MainFolder = new BackgroundWorker();
+                    BGW_MainFolder.DoWork += delegate (object s, DoWorkEventArgs a) { AddSubFolder(PST, PST.RootFolder, (TreeNode)a.Argument); };
+                    BGW_MainFolder.RunWorkerCompleted += BGW_MainFolder_Complete;
+                }
+                this.Cursor = Cursors.WaitCursor;
+                treeView1.Enabled = false;
+                ShowProgress();
+                searchMsgForm.Message = "Reading the folders of " + szPSTFileName;
+                BGW_MainFolder.RunWorkerAsync(rootNode);
+            }
+            catch (Exception ex)
+            { MessageBox.Show(ex.Message); }
+        }
+
+        /// <summary>
+        /// Lists the selected folder's messages, loaded on BGW_MainMsgs.
+        /// </summary>
+        private void treeView1_AfterSelect(object sender, TreeViewEventArgs e)
+        {
+            clsFolderList selected = FolderInfoList.Find(f => f.TreeNode == e.Node);
+            if (selected == null || (BGW_MainMsgs != null && BGW_MainMsgs.IsBusy))
+                return;
+
+            szCurrentFolder_Path = selected.folderInfo.RetrieveFullPath();
+            szCurrentFolder_PathName = selected.folderInfo.DisplayName;
+            szCurrentFolder_PathID = selected.folderInfo.EntryId;
+            szCurrentFolder_ContainerClass = selected.folderInfo.ContainerClass;
+
+            if (BGW_MainMsgs == null)
+            {
+                BGW_MainMsgs = new BackgroundWorker();
+                BGW_MainMsgs.WorkerReportsProgress = true;
+                BGW_MainMsgs.WorkerSupportsCancellation = true;
+                BGW_MainMsgs.DoWork += BGW_MainMsgs_DoWork;
+                BGW_MainMsgs.ProgressChanged += BkThread_ProgressChanged;
+                BGW_MainMsgs.RunWorkerCompleted += BkThread_Complete_MainMsgs;
+            }
+            this.Enabled = false;
+            olvMessages.Enabled = false;
+            this.Cursor = Cursors.WaitCursor;
+            wasCancelled = false;
+            ShowProgress();
+            BGW_MainMsgs.RunWorkerAsync();
+        }
+
         #endregion [..background Worker thread events..]
 
         #region [..Background Worker thread Operate..]
@@ -379,6 +475,42 @@ namespace TalveVex
             {
                 searchMsgForm.ProgressStyle = ProgressBarStyle.Blocks;
             }
+        }
+
+        /// <summary>
+        /// Runs on the worker thread: reads the messages of the folder at szFolderPath into
+        /// MapiMessageList and MailHeaderList, and stops when a cancel is pending.
+        /// </summary>
+        private void LoadMessages(string szFolderPath)
+        {
+            MapiMessageList.Clear();
+            MailHeaderList.Clear();
+            clsFolderList folder = FolderInfoList.Find(f => f.folderInfo.RetrieveFullPath() == szFolderPath);
+            if (folder == null)
+                return;
+
+            MessageInfoCollection messages = folder.folderInfo.GetContents();
+            for (int i = 0; i < messages.Count && !BGW_AttacmentExtract.CancellationPending; i++)
+            {
+                MapiMessage message = PST.ExtractMessage(messages[i]);
+                ExMailHeaderClass header = new ExMailHeaderClass();
+                header.szFrom = message.SenderEmailAddress;
+                header.szSubject = message.Subject;
+                header.szDate = message.DeliveryTime.ToString("yyyy-MM-dd HH:mm");
+                List<MapiAttachment> attachments = message.Attachments;
+                header.szATTSTAT = attachments.Count == 0 ? "no-attachment" : "attachment";
+                foreach (MapiAttachment attachment in attachments)
+                    header.szTYPE += attachment.LongFileName + " " + attachment.MimeTag + " ";
+
+                MapiMessageList.Add(message);
+                MailHeaderList.Add(header);
+                BGW_AttacmentExtract.ReportProgress((i + 1) * 100 / messages.Count);
+            }
+        }
+
+        private void UpdateAfterMessagesLoaded()
+        {
+            olvMessages.SetObjects(MailHeaderList);
         }
 
         #endregion [..Background Worker thread Operate..]
