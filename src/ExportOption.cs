@@ -38,7 +38,15 @@ namespace TalveVex
                 Refuse("Please choose an existing destination folder.");
                 return;
             }
-            ExportTotalExportFile = Application.OpenForms.OfType<Form1>().First().ExportCheckedFoldersToPST(txtFolder.Text);
+            try
+            {
+                ExportTotalExportFile = Application.OpenForms.OfType<Form1>().First().ExportCheckedFoldersToPST(txtFolder.Text);
+            }
+            catch (Exception ex)
+            {
+                Refuse(ex.Message);
+                return;
+            }
             ExportMessageClassString = "PST";
             Close();
         }

@@ -26,7 +26,7 @@ namespace TalveVex
 
         private void btnMinimize_Click(object sender, EventArgs e)
         {
-            Application.Exit();
+            this.WindowState = FormWindowState.Minimized;
         }
 
         private void SelectPST(object sender, EventArgs e)
@@ -34,28 +34,20 @@ namespace TalveVex
             miBrowsePST_Click(null, null);
         }
 
-        //opens the pst file or creates a new one when it is missing or unreadable
+        //opens the pst file or creates a new one when it is missing
         private void CreatePST(string pstPath, string displayName)
         {
             // A missing file is created in Unicode format; an existing one is opened for writing
             // so folders can be added.
+            // A failure to open it, such as a corrupt or locked file, goes to the caller and the
+            // file is left as it is.
             if (!File.Exists(pstPath))
             {
                 oPST = PersonalStorage.Create(pstPath, FileFormatVersion.Unicode);
             }
             else
             {
-                try
-                {
-                    oPST = PersonalStorage.FromFile(pstPath, true);
-                }
-                catch
-                {
-                    // Any failure to open, such as a corrupt or locked file, deletes it and starts
-                    // an empty store at the same path, so its contents are lost.
-                    File.Delete(pstPath);
-                    oPST = PersonalStorage.Create(pstPath, FileFormatVersion.Unicode);
-                }
+                oPST = PersonalStorage.FromFile(pstPath, true);
             }
 
             // Display name and predefined folders are set only when a name is given; an empty name
@@ -142,7 +134,7 @@ namespace TalveVex
             // Each path segment becomes one folder level under the root, created when absent.
             string[] docPath = folderPath.Split(Path.DirectorySeparatorChar);
             // Business folder names map to a standard folder type that is passed to AddSubFolder
-            // as the container class of new folders; the first matching branch wins.
+            // as its container class (IPF.*) for new folders; the first matching branch wins.
             if (selectedFolder == "Registrations Confirmed Contractor" || selectedFolder.ToLower().Contains("private (contractor)") || selectedFolder.ToLower().Contains("contractor (private)"))
             {
                 selectedFolder = "Outbox";//Contractor
@@ -151,7 +143,7 @@ namespace TalveVex
             {
                 selectedFolder = "Sent Items";//Exhibitors
             }
-            else if (selectedFolder == "Accommodation" || selectedFolder == "Accommodation (Private)" || selectedFolder.ToLower().Contains("Accommodation (Private)"))
+            else if (selectedFolder == "Accommodation" || selectedFolder == "Accommodation (Private)" || selectedFolder.ToLower().Contains("accommodation (private)"))
             {
                 selectedFolder = "Inbox";//Accommodation
             }
@@ -159,7 +151,7 @@ namespace TalveVex
             {
                 selectedFolder = "Journal";//Countdown
             }
-            else if (selectedFolder == "Press General" || selectedFolder == "Press (Private)" || selectedFolder.ToLower().Contains("Press (Private)"))
+            else if (selectedFolder == "Press General" || selectedFolder == "Press (Private)" || selectedFolder.ToLower().Contains("press (private)"))
             {
                 selectedFolder = "Deleted Items";//Press
             }
@@ -225,7 +217,7 @@ namespace TalveVex
                             }
                             // The chosen type stays set for all deeper segments created later in
                             // the same path.
-                            fInboxFolder = fInboxFolder.AddSubFolder(splits, selectedFolder);
+                            fInboxFolder = fInboxFolder.AddSubFolder(splits, selectedFolder == "Calendar" ? "IPF.Appointment" : selectedFolder == "Journal" ? "IPF.Journal" : "IPF.Note");
                         }
                     }
                     catch { }

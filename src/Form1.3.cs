@@ -122,7 +122,7 @@ namespace TalveVex
             ShowProgress();
             BackgroundWorker worker = new BackgroundWorker();
             worker.DoWork += KLyXWKIZA;
-            worker.RunWorkerCompleted += delegate { searchMsgForm.Close(); };
+            worker.RunWorkerCompleted += delegate { searchMsgForm.Close(); treeView1.Enabled = true; };
             worker.RunWorkerAsync();
         }
 
@@ -130,7 +130,7 @@ namespace TalveVex
         /// Walks folderPath one segment at a time from the mailbox's message root. At each level it
         /// reuses a child folder with the same display name, or creates one with the mapped folder
         /// class. It returns the deepest folder, or null if anything outside the per-segment try
-        /// throws.
+        /// throws or a segment fails.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private Microsoft.Exchange.WebServices.Data.Folder lhdFxMMYc(string folderPath, string folderClass)
@@ -238,10 +238,10 @@ namespace TalveVex
                             }
                             catch (Exception ex)
                             {
-                                // A failure on one segment is reported and the walk continues from
-                                // the last folder reached, so later segments may land one level
-                                // higher than in the PST.
+                                // A failure on one segment is reported and the walk ends with null,
+                                // so no later segment lands under the wrong parent.
                                 MessageBox.Show(ex.Message);
+                                return null;
                             }
                         }
                     }
@@ -449,15 +449,17 @@ namespace TalveVex
                                                                 counter + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6914) + message.Subject.ToString() + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                                 }
                                             }
-                                            catch
+                                            catch (Exception ex)
                                             {
+                                                MessageBox.Show(ex.Message);
                                             }
                                         }
 
                                     }
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
+                                    MessageBox.Show(ex.Message);
                                 }
 
                             }
@@ -465,8 +467,8 @@ namespace TalveVex
                     }
 
                     // The result page is rewritten from scratch with UTF-8 each run and then shown
-                    // in webBrowser1. The tree is re-enabled only on this path. An exception
-                    // anywhere above is swallowed and leaves the tree disabled.
+                    // in webBrowser1. An exception anywhere above is shown, and the tree is
+                    // re-enabled when the worker completes.
                     tempbodysavepath = tempAssemblyFolder + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12486);
                     if (File.Exists(tempbodysavepath))
                     {
@@ -499,8 +501,9 @@ namespace TalveVex
                     }
 
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
             }
 
@@ -509,7 +512,7 @@ namespace TalveVex
         /// <summary>
         /// Chooses an upload routine by exact message class, with two accepted spellings per type.
         /// Anything unmatched goes through the same EML path as the first case. Every exception is
-        /// swallowed, so one bad message never stops the folder loop.
+        /// caught, and an upload error is shown, so one bad message never stops the folder loop.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void PymrVljVB(string messageClass, Aspose.Email.Mapi.MapiMessage message)
@@ -546,8 +549,9 @@ namespace TalveVex
                             Nb86sFSRB(MailboxEWSFolder.Id, message);
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
             }
@@ -575,8 +579,8 @@ namespace TalveVex
 
         /// <summary>
         /// Saves the message as EML in a temporary file, reads it back whole as MIME content, and
-        /// creates the item in folderId. The file is deleted only after a successful save, so a
-        /// failed upload leaves it on disk.
+        /// creates the item in folderId. The file is deleted after the save, whether it succeeds
+        /// or not.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void Nb86sFSRB(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
@@ -625,14 +629,13 @@ namespace TalveVex
 
                     try
                     {
-                        // Upload errors are ignored here and are not shown. Only failures while
-                        // writing or reading the EML reach the message box below.
+                        // Upload errors reach the message box below, and the EML is deleted
+                        // either way.
                         mMsg.Save(folderId);
-                        File.Delete(emlPath);
                     }
-                    catch (System.Exception)
+                    finally
                     {
-
+                        File.Delete(emlPath);
                     }
                     mMsg = null;
                 }

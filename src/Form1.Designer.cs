@@ -24,7 +24,7 @@ namespace TalveVex
             this.toolStripButton4 = new ToolStripButton("Activate", null, this.KwnS3V8ao);
             this.toolStripButton5 = new ToolStripButton("Licence", null, this.wnd2VSl49);
             this.toolStripButton6 = new ToolStripButton("Browse", null, this.miBrowsePST_Click);
-            this.toolStripButton7 = new ToolStripButton("Close", null, this.btnMinimize_Click);
+            this.toolStripButton7 = new ToolStripButton("Minimize", null, this.btnMinimize_Click);
             this.toolStripButton8 = new ToolStripButton("Exit", null, this.btnexit1_Click);
             this.toolStripSeparator1 = new ToolStripSeparator();
             this.toolStripSeparator2 = new ToolStripSeparator();

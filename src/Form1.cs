@@ -358,12 +358,14 @@ namespace TalveVex
         {
             try
             {
-                BrowseLoadDialog frm = new BrowseLoadDialog();
-                frm.Owner = this;
-                frm.pd = pd;
-                frm.StartPosition = FormStartPosition.CenterScreen;
-                frm.FormClosed += (frm_FormClosed);
-                frm.ShowDialog();
+                using (BrowseLoadDialog frm = new BrowseLoadDialog())
+                {
+                    frm.Owner = this;
+                    frm.pd = pd;
+                    frm.StartPosition = FormStartPosition.CenterScreen;
+                    frm.FormClosed += (frm_FormClosed);
+                    frm.ShowDialog();
+                }
             }
             catch (Exception ex)
             { MessageBox.Show(ex.Message); }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Pst;
 using Microsoft.Exchange.WebServices.Data;
 using TalveVex;
@@ -54,6 +55,22 @@ namespace TalveVex.Tests
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
+        }
+
+        /// <summary>Runs the job, closes each message box it shows on any thread, and counts them.</summary>
+        private static int MessageBoxesShown(Action job)
+        {
+            System.Collections.Generic.HashSet<Form> boxes = new System.Collections.Generic.HashSet<Form>();
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50, Enabled = true })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && boxes.Add(f)).ToList())
+                        box.BeginInvoke(new MethodInvoker(box.Close));
+                };
+                job();
+            }
+            return boxes.Count;
         }
 
         private static string Messages(int count, string attachment = "") => string.Concat(Enumerable.Range(1, count).Select(i =>
@@ -176,23 +193,21 @@ namespace TalveVex.Tests
             Call("NewFileCreated", "Contacts", "Team");
 
             FolderInfo events = root.EnumerateFolders().Single(f => f.DisplayName == "Events");
-            Assert.Equal("Inbox", events.ContainerClass);
-            Assert.Equal("Inbox", events.EnumerateFolders().Single().ContainerClass);
-            Assert.Equal("Inbox", root.EnumerateFolders().Single(f => f.DisplayName == "Drafts").ContainerClass);
-            Assert.Equal("Calendar", root.EnumerateFolders().Single(f => f.DisplayName == "Contacts").ContainerClass);
+            Assert.Equal("IPF.Note", events.ContainerClass);
+            Assert.Equal("IPF.Note", events.EnumerateFolders().Single().ContainerClass);
+            Assert.Equal("IPF.Note", root.EnumerateFolders().Single(f => f.DisplayName == "Drafts").ContainerClass);
+            Assert.Equal("IPF.Appointment", root.EnumerateFolders().Single(f => f.DisplayName == "Contacts").ContainerClass);
         }
 
         [Fact]
-        public void CreatePst_ReplacesAnUnreadableFileWithANewStore()
+        public void CreatePst_LeavesAnUnreadableFileAsItIs()
         {
             string path = Path.Combine(dir, "broken.pst");
             File.WriteAllText(path, "not a store");
 
-            Call("CreatePST", path, "broken");
-            Call("ClosePST");
+            Assert.Throws<TargetInvocationException>(() => Call("CreatePST", path, "broken"));
 
-            using (PersonalStorage store = PersonalStorage.FromFile(path))
-                Assert.Contains(store.RootFolder.EnumerateFolders(), f => f.DisplayName == "Inbox");
+            Assert.Equal("not a store", File.ReadAllText(path));
         }
 
         [Fact]
@@ -208,6 +223,32 @@ namespace TalveVex.Tests
             Assert.Equal(31, Directory.GetFiles(Path.Combine(mailbox, "Inbox"), "*.eml").Length);
             Assert.False(Directory.Exists(Path.Combine(mailbox, "Archive")));
             Assert.True(Get<TreeView>("treeView1").Enabled);
+
+            // A store that can no longer be read is reported, and the tree comes back.
+            File.WriteAllText(Path.Combine(dir, "test.pst"), "not a store");
+            Assert.Equal(1, MessageBoxesShown(() =>
+            {
+                form.ExportToMicrosoft365(new ExchangeService { Url = new Uri(mailbox), Credentials = new WebCredentials("bob@example.com", "secret") });
+                Pump(() => Get<AlertForm>("searchMsgForm").IsDisposed);
+            }));
+            Assert.True(Get<TreeView>("treeView1").Enabled);
+        }
+
+        [Fact]
+        public void UploadEml_ReportsAFailedSaveAndRemovesTheTemporaryFile()
+        {
+            Open("<folder name='Inbox'>" + Messages(1) + "</folder>");
+            PersonalStorage pst = Get<PersonalStorage>("PST");
+            ExchangeService service = new ExchangeService { Url = new Uri(Path.Combine(dir, "mailbox")) };
+            Field("service").SetValue(form, service);
+            Folder gone = (Folder)Call("lhdFxMMYc", FolderPath("Gone"), "IPF.Note");
+            Directory.Delete(Path.Combine(dir, "mailbox", "Gone"), true);
+            string temp = Get<string>("tempAssemblyFolder");
+            int before = Directory.GetFiles(temp).Length;
+            MapiMessage message = pst.ExtractMessage(pst.RootFolder.EnumerateFolders().Single().GetContents()[0]);
+
+            Assert.Equal(1, MessageBoxesShown(() => Call("Nb86sFSRB", gone.Id, message)));
+            Assert.Equal(before, Directory.GetFiles(temp).Length);
         }
 
         [Fact]
@@ -224,6 +265,15 @@ namespace TalveVex.Tests
             Assert.Equal("2024", reached.DisplayName);
             Assert.Equal(new[] { "Inbox" }, Directory.GetDirectories(mailbox).Select(Path.GetFileName));
             Assert.True(Directory.Exists(Path.Combine(mailbox, "Inbox", "Projects", "2024")));
+        }
+
+        [Fact]
+        public void MinimizeButton_KeepsTheWindowOpen()
+        {
+            Call("btnMinimize_Click", null, EventArgs.Empty);
+
+            Assert.False(form.IsDisposed);
+            Assert.Contains(form, Application.OpenForms.Cast<Form>());
         }
 
         [Fact]
