@@ -13,25 +13,25 @@ namespace TalveVex
     public partial class Form1 : Form
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void jHmfafyB1(Object sender, EventArgs e)
+        private void miExportPST_Click(Object sender, EventArgs e)
         {
             // With an empty tree no PST is loaded, so there is nothing to export.
             if (this.treeView1.Nodes.Count == 0)
             {
                 return;
             }
-            // chdoSDjN8f is cleared before the dialog opens. The summary appears only if something
+            // exportCompleted is cleared before the dialog opens. The summary appears only if something
             // sets it during this dialog's lifetime.
-            chdoSDjN8f = false;
+            exportCompleted = false;
             ExportOption frm = new ExportOption();
             frm.StartPosition = FormStartPosition.CenterParent;
-            // cr9oMt7ZwI is refreshed from the current PST path each time, before the dialog can
+            // szExportPSTName is refreshed from the current PST path each time, before the dialog can
             // read it.
-            cr9oMt7ZwI = Path.GetFileNameWithoutExtension(szPSTFileName);
+            szExportPSTName = Path.GetFileNameWithoutExtension(szPSTFileName);
             frm.pd = this.pd;
             frm.FormClosed += delegate (object closedSender, FormClosedEventArgs a)
             {
-                if (chdoSDjN8f == true)
+                if (exportCompleted == true)
                 {
                     MessageBox.Show(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(1030)
                             + frm.ExportMessageClassString + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(722)
@@ -84,22 +84,22 @@ namespace TalveVex
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void BpWQUuIoU(Object sender, EventArgs e) //ExportMicrosoft365
+        private void miExportMicrosoft365_Click(Object sender, EventArgs e)
         {
             if (this.treeView1.Nodes.Count == 0)
             {
                 return;
             }
-            chdoSDjN8f = false;
+            exportCompleted = false;
             ExportToOffice365 frm = new ExportToOffice365();
             frm.StartPosition = FormStartPosition.CenterParent;
-            cr9oMt7ZwI = Path.GetFileNameWithoutExtension(szPSTFileName);
+            szExportPSTName = Path.GetFileNameWithoutExtension(szPSTFileName);
             // server_type is set before ShowDialog so the dialog can read it when it loads.
             frm.server_type = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12630);
             frm.pd = pd;
             frm.FormClosed += delegate (object closedSender, FormClosedEventArgs a)
             {
-                if (chdoSDjN8f == true)
+                if (exportCompleted == true)
                 {
                     MessageBox.Show(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(1030)
                             + frm.ExportMessageClassString + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(722)
@@ -121,7 +121,7 @@ namespace TalveVex
             treeView1.Enabled = false;
             ShowProgress();
             BackgroundWorker worker = new BackgroundWorker();
-            worker.DoWork += KLyXWKIZA;
+            worker.DoWork += MigrateCheckedFolders;
             worker.RunWorkerCompleted += delegate { searchMsgForm.Close(); treeView1.Enabled = true; };
             worker.RunWorkerAsync();
         }
@@ -133,7 +133,7 @@ namespace TalveVex
         /// throws or a segment fails.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private Microsoft.Exchange.WebServices.Data.Folder lhdFxMMYc(string folderPath, string folderClass)
+        private Microsoft.Exchange.WebServices.Data.Folder FindOrCreateMailboxFolder(string folderPath, string folderClass)
         {
             try
             {
@@ -257,15 +257,15 @@ namespace TalveVex
 
         /// <summary>
         /// Wraps the folder walk. The Inbox fallback runs only for exceptions that escape
-        /// lhdFxMMYc. A null return from it is passed on unchanged.
+        /// FindOrCreateMailboxFolder. A null return from it is passed on unchanged.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private Microsoft.Exchange.WebServices.Data.Folder jgca9ijy2(string folderPath, string folderClass)
+        private Microsoft.Exchange.WebServices.Data.Folder GetMailboxFolder(string folderPath, string folderClass)
         {
             Microsoft.Exchange.WebServices.Data.Folder folder = null;
             try
             {
-                folder = lhdFxMMYc(folderPath, folderClass);
+                folder = FindOrCreateMailboxFolder(folderPath, folderClass);
                 return folder;
             }
             catch (System.Exception ex)
@@ -277,7 +277,7 @@ namespace TalveVex
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void KLyXWKIZA(Object sender, DoWorkEventArgs e)
+        private void MigrateCheckedFolders(Object sender, DoWorkEventArgs e)
         {
             // Without an Exchange service there is nothing to upload to, so the worker ends
             // without touching the UI.
@@ -339,10 +339,10 @@ namespace TalveVex
                                 folderPath = folderPath.Replace(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12652), "");
                                 folderPath = folderPath.Replace(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12652), "");
                                 // MailboxEWSFolder must be set before any message in this folder is
-                                // uploaded, because PymrVljVB reads it rather than taking a folder
+                                // uploaded, because UploadMessage reads it rather than taking a folder
                                 // argument. If it is null, the folder's messages are silently
                                 // skipped.
-                                MailboxEWSFolder = jgca9ijy2(folderPath,folderInfo.ContainerClass);
+                                MailboxEWSFolder = GetMailboxFolder(folderPath,folderInfo.ContainerClass);
                                 try
                                 {
                                     if (this.olvMessages.InvokeRequired)
@@ -413,11 +413,11 @@ namespace TalveVex
 
                                                 // Messages whose lower-cased class contains this
                                                 // text are skipped entirely. Every other message
-                                                // goes to PymrVljVB, which uploads into MailboxEWSFolder,
+                                                // goes to UploadMessage, which uploads into MailboxEWSFolder,
                                                 // the folder resolved for the current PST folder.
                                                 if (!message.MessageClass.ToLower().Contains(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(11882)))
                                                 {
-                                                    PymrVljVB(message.MessageClass, message);
+                                                    UploadMessage(message.MessageClass, message);
                                                 }
 
                                                 // i counts every message that extracted without
@@ -515,7 +515,7 @@ namespace TalveVex
         /// caught, and an upload error is shown, so one bad message never stops the folder loop.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void PymrVljVB(string messageClass, Aspose.Email.Mapi.MapiMessage message)
+        private void UploadMessage(string messageClass, Aspose.Email.Mapi.MapiMessage message)
         {
 
             try
@@ -526,27 +526,27 @@ namespace TalveVex
                     {
                         if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(714) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(734))
                         {
-                            Nb86sFSRB(MailboxEWSFolder.Id, message);
+                            UploadEml(MailboxEWSFolder.Id, message);
                         }
                         else if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(470) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(496))
                         {
-                            XBNli6pFi(MailboxEWSFolder.Id, message);
+                            UploadContact(MailboxEWSFolder.Id, message);
                         }
                         else if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(392) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(426))
                         {
-                            fSV18jiTy(MailboxEWSFolder.Id, message);
+                            UploadAppointment(MailboxEWSFolder.Id, message);
                         }
                         else if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(588) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(608))
                         {
-                            j37O6o5WP(MailboxEWSFolder.Id, message);
+                            UploadTask(MailboxEWSFolder.Id, message);
                         }
                         else if (messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(640) || messageClass == ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(672))
                         {
-                            DkHG7GwIg(MailboxEWSFolder.Id, message);
+                            UploadPost(MailboxEWSFolder.Id, message);
                         }  
                         else
                         {
-                            Nb86sFSRB(MailboxEWSFolder.Id, message);
+                            UploadEml(MailboxEWSFolder.Id, message);
                         }
                     }
                     catch (Exception ex)
@@ -583,7 +583,7 @@ namespace TalveVex
         /// or not.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void Nb86sFSRB(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
+        private void UploadEml(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
         {
 
             try
@@ -649,7 +649,7 @@ namespace TalveVex
         // The four routines below save the message as an item of their kind into folderId, from
         // the message's own fields.
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void XBNli6pFi(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
+        private void UploadContact(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
         {
             Contact contact = new Contact(service);
             contact.DisplayName = message.Subject;
@@ -658,7 +658,7 @@ namespace TalveVex
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void fSV18jiTy(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
+        private void UploadAppointment(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
         {
             Appointment appointment = new Appointment(service);
             appointment.Start = message.DeliveryTime;
@@ -666,7 +666,7 @@ namespace TalveVex
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void j37O6o5WP(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
+        private void UploadTask(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
         {
             Task task = new Task(service);
             task.DueDate = message.DeliveryTime;
@@ -674,7 +674,7 @@ namespace TalveVex
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void DkHG7GwIg(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
+        private void UploadPost(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
         {
             SaveItem(new PostItem(service), folderId, message);
         }

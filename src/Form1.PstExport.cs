@@ -81,7 +81,7 @@ namespace TalveVex
         {
             int total = 0;
             szExportFolder = exportFolder;
-            CreatePST(getPSTPath(exportFolder), cr9oMt7ZwI);
+            CreatePST(getPSTPath(exportFolder), szExportPSTName);
             foreach (clsFolderList item in FolderInfoList.Where(f => f.TreeNode.Checked))
             {
                 string path = item.folderInfo.RetrieveFullPath().TrimStart(Path.DirectorySeparatorChar);
@@ -94,7 +94,7 @@ namespace TalveVex
                 }
             }
             ClosePST();
-            chdoSDjN8f = true;
+            exportCompleted = true;
             return total;
         }
 
@@ -111,7 +111,7 @@ namespace TalveVex
 
         public string getPSTPath(string SelectedFolder)
         {
-            string strTheCompleteFileName = szExportFolder + @"\" + cr9oMt7ZwI + ".pst";
+            string strTheCompleteFileName = szExportFolder + @"\" + szExportPSTName + ".pst";
             //timeKey is used to create a new pst file when an existing pst is selcted
             if (File.Exists(strTheCompleteFileName))
             {
@@ -123,7 +123,7 @@ namespace TalveVex
                 timeKey = timeKey.Replace(@" ", "");
                 timeKey = timeKey.Replace(@":", "");
                 // Only one suffix is tried; two calls within the same second give the same name.
-                strTheCompleteFileName = szExportFolder + @"\" + cr9oMt7ZwI + timeKey + ".pst";
+                strTheCompleteFileName = szExportFolder + @"\" + szExportPSTName + timeKey + ".pst";
             }
             return strTheCompleteFileName;
 

@@ -81,10 +81,10 @@ namespace TalveVex
         private string szProductCode = "SAMPLESCODE";
         private string szRegLocation = @"Software\TalveVex";
 
-        // Set by the export once it has written the new PST; jHmfafyB1 shows its summary then.
-        private bool chdoSDjN8f;
+        // Set by the export once it has written the new PST; miExportPST_Click shows its summary then.
+        private bool exportCompleted;
         // The open PST's file name without extension: the name of the exported PST.
-        private string cr9oMt7ZwI;
+        private string szExportPSTName;
         // The licence state; the trial state limits the Microsoft 365 export.
         private string NYyoPPq5tc;
 

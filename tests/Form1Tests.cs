@@ -150,13 +150,13 @@ namespace TalveVex.Tests
         {
             TreeNode root = Open("<folder name='Projects'>" + Messages(2) + "<folder name='Plans'>" + Messages(1) + "</folder></folder><folder name='Archive'>" + Messages(4) + "</folder>");
             root.Nodes[1].Checked = false;
-            Field("cr9oMt7ZwI").SetValue(form, "test");
+            Field("szExportPSTName").SetValue(form, "test");
             string outDir = Path.Combine(dir, "out");
             Directory.CreateDirectory(outDir);
 
             Assert.Equal(3, form.ExportCheckedFoldersToPST(outDir));
 
-            Assert.True(Get<bool>("chdoSDjN8f"));
+            Assert.True(Get<bool>("exportCompleted"));
             using (PersonalStorage exported = PersonalStorage.FromFile(Path.Combine(outDir, "test.pst")))
             {
                 FolderInfo projects = exported.RootFolder.EnumerateFolders().Single(f => f.DisplayName == "Projects");
@@ -171,7 +171,7 @@ namespace TalveVex.Tests
         public void GetPstPath_AddsATimeKeyWhenTheFileExists()
         {
             Field("szExportFolder").SetValue(form, dir);
-            Field("cr9oMt7ZwI").SetValue(form, "test");
+            Field("szExportPSTName").SetValue(form, "test");
             string first = (string)Call("getPSTPath", dir);
             File.WriteAllText(first, "");
 
@@ -241,13 +241,13 @@ namespace TalveVex.Tests
             PersonalStorage pst = Get<PersonalStorage>("PST");
             ExchangeService service = new ExchangeService { Url = new Uri(Path.Combine(dir, "mailbox")) };
             Field("service").SetValue(form, service);
-            Folder gone = (Folder)Call("lhdFxMMYc", FolderPath("Gone"), "IPF.Note");
+            Folder gone = (Folder)Call("FindOrCreateMailboxFolder", FolderPath("Gone"), "IPF.Note");
             Directory.Delete(Path.Combine(dir, "mailbox", "Gone"), true);
             string temp = Get<string>("tempAssemblyFolder");
             int before = Directory.GetFiles(temp).Length;
             MapiMessage message = pst.ExtractMessage(pst.RootFolder.EnumerateFolders().Single().GetContents()[0]);
 
-            Assert.Equal(1, MessageBoxesShown(() => Call("Nb86sFSRB", gone.Id, message)));
+            Assert.Equal(1, MessageBoxesShown(() => Call("UploadEml", gone.Id, message)));
             Assert.Equal(before, Directory.GetFiles(temp).Length);
         }
 
@@ -260,7 +260,7 @@ namespace TalveVex.Tests
             Folder inbox = new Folder(service) { DisplayName = "Inbox", FolderClass = "IPF.Note" };
             inbox.Save(Folder.Bind(service, WellKnownFolderName.MsgFolderRoot).Id);
 
-            Folder reached = (Folder)Call("lhdFxMMYc", FolderPath("Inbox", "Projects", "2024"), "IPF.Note");
+            Folder reached = (Folder)Call("FindOrCreateMailboxFolder", FolderPath("Inbox", "Projects", "2024"), "IPF.Note");
 
             Assert.Equal("2024", reached.DisplayName);
             Assert.Equal(new[] { "Inbox" }, Directory.GetDirectories(mailbox).Select(Path.GetFileName));
