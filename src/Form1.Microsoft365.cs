@@ -12,7 +12,6 @@ namespace TalveVex
 
     public partial class Form1 : Form
     {
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void miExportPST_Click(Object sender, EventArgs e)
         {
             // With an empty tree no PST is loaded, so there is nothing to export.
@@ -83,7 +82,6 @@ namespace TalveVex
             NLloYu1lyF(sender, e);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void miExportMicrosoft365_Click(Object sender, EventArgs e)
         {
             if (this.treeView1.Nodes.Count == 0)
@@ -132,7 +130,6 @@ namespace TalveVex
         /// class. It returns the deepest folder, or null if anything outside the per-segment try
         /// throws or a segment fails.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private Microsoft.Exchange.WebServices.Data.Folder FindOrCreateMailboxFolder(string folderPath, string folderClass)
         {
             try
@@ -259,7 +256,6 @@ namespace TalveVex
         /// Wraps the folder walk. The Inbox fallback runs only for exceptions that escape
         /// FindOrCreateMailboxFolder. A null return from it is passed on unchanged.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private Microsoft.Exchange.WebServices.Data.Folder GetMailboxFolder(string folderPath, string folderClass)
         {
             Microsoft.Exchange.WebServices.Data.Folder folder = null;
@@ -276,7 +272,6 @@ namespace TalveVex
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void MigrateCheckedFolders(Object sender, DoWorkEventArgs e)
         {
             // Without an Exchange service there is nothing to upload to, so the worker ends
@@ -514,7 +509,6 @@ namespace TalveVex
         /// Anything unmatched goes through the same EML path as the first case. Every exception is
         /// caught, and an upload error is shown, so one bad message never stops the folder loop.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UploadMessage(string messageClass, Aspose.Email.Mapi.MapiMessage message)
         {
 
@@ -564,7 +558,6 @@ namespace TalveVex
         /// XORs the four 32-bit words of a fresh GUID into one UInt32. Each call gives an unrelated
         /// number, used to name temporary EML files.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetFormNumber()
         {
 
@@ -582,7 +575,6 @@ namespace TalveVex
         /// creates the item in folderId. The file is deleted after the save, whether it succeeds
         /// or not.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UploadEml(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
         {
 
@@ -648,7 +640,6 @@ namespace TalveVex
 
         // The four routines below save the message as an item of their kind into folderId, from
         // the message's own fields.
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UploadContact(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
         {
             Contact contact = new Contact(service);
@@ -657,7 +648,6 @@ namespace TalveVex
             SaveItem(contact, folderId, message);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UploadAppointment(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
         {
             Appointment appointment = new Appointment(service);
@@ -665,7 +655,6 @@ namespace TalveVex
             SaveItem(appointment, folderId, message);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UploadTask(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
         {
             Task task = new Task(service);
@@ -673,7 +662,6 @@ namespace TalveVex
             SaveItem(task, folderId, message);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UploadPost(FolderId folderId, Aspose.Email.Mapi.MapiMessage message)
         {
             SaveItem(new PostItem(service), folderId, message);
