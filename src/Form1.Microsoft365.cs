@@ -30,7 +30,7 @@ namespace TalveVex
             frm.pd = this.pd;
             frm.FormClosed += delegate (object closedSender, FormClosedEventArgs a)
             {
-                if (exportCompleted == true)
+                if (exportCompleted)
                 {
                     MessageBox.Show(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(1030)
                             + frm.ExportMessageClassString + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(722)
@@ -97,7 +97,7 @@ namespace TalveVex
             frm.pd = pd;
             frm.FormClosed += delegate (object closedSender, FormClosedEventArgs a)
             {
-                if (exportCompleted == true)
+                if (exportCompleted)
                 {
                     MessageBox.Show(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(1030)
                             + frm.ExportMessageClassString + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(722)
@@ -258,17 +258,14 @@ namespace TalveVex
         /// </summary>
         private Microsoft.Exchange.WebServices.Data.Folder GetMailboxFolder(string folderPath, string folderClass)
         {
-            Microsoft.Exchange.WebServices.Data.Folder folder = null;
             try
             {
-                folder = FindOrCreateMailboxFolder(folderPath, folderClass);
-                return folder;
+                return FindOrCreateMailboxFolder(folderPath, folderClass);
             }
             catch (System.Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                folder = Microsoft.Exchange.WebServices.Data.Folder.Bind(service, WellKnownFolderName.Inbox);
-                return folder;
+                return Microsoft.Exchange.WebServices.Data.Folder.Bind(service, WellKnownFolderName.Inbox);
             }
         }
 
@@ -284,7 +281,6 @@ namespace TalveVex
             {
                 try
                 {
-                    PersonalStorage PSTFile;
                     string tempbodysavepath;
 
                     if (this.treeView1.InvokeRequired)
@@ -301,7 +297,7 @@ namespace TalveVex
                     }
                     // FPST is assigned the same store that the using block disposes. It must
                     // not be used after this block ends.
-                    using (PSTFile = FPST = PersonalStorage.FromFile(szPSTFileName))
+                    using (FPST = PersonalStorage.FromFile(szPSTFileName))
                     {
                         // Only checked nodes are migrated, in the order FolderInfoList holds them.
                         // Unchecked entries still reset the bar to marquee.
@@ -329,7 +325,7 @@ namespace TalveVex
                                 // whichever store filled the tree.
                                 FolderInfo folderInfo = FPST.GetFolderById(FolderTreeNode.folderInfo.EntryId);
 
-                                string folderPath = folderInfo.RetrieveFullPath().ToString();
+                                string folderPath = folderInfo.RetrieveFullPath();
 
                                 folderPath = folderPath.Replace(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12652), "");
                                 folderPath = folderPath.Replace(ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12652), "");
@@ -346,14 +342,14 @@ namespace TalveVex
                                             delegate ()
                                             {
                                                 this.searchMsgForm.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
-                                           folderInfo.RetrieveFullPath().ToString() +
+                                           folderInfo.RetrieveFullPath() +
                                            ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                             }));
                                     }
                                     else
                                     {
                                         this.searchMsgForm.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
-                                                folderInfo.RetrieveFullPath().ToString() +
+                                                folderInfo.RetrieveFullPath() +
                                                 ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                     }
 
@@ -370,7 +366,7 @@ namespace TalveVex
                                                 // ProgressValue reaches at most 10.
                                                 this.searchMsgForm.ProgressMaximumValue = messageInfoCollection.Count + 1;
                                                 this.searchMsgForm.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
-                                           folderInfo.RetrieveFullPath().ToString() +
+                                           folderInfo.RetrieveFullPath() +
                                            ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                             }));
                                     }
@@ -379,7 +375,7 @@ namespace TalveVex
                                         this.searchMsgForm.ProgressStyle = ProgressBarStyle.Blocks;
                                         this.searchMsgForm.ProgressMaximumValue = messageInfoCollection.Count + 1;
                                         this.searchMsgForm.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6782) +
-                                                folderInfo.RetrieveFullPath().ToString() +
+                                                folderInfo.RetrieveFullPath() +
                                                 ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                     }
                                     if (messageInfoCollection.Count > 0)
@@ -433,7 +429,7 @@ namespace TalveVex
                                                             this.searchMsgForm.ProgressValue = i;
                                                             if (message.Subject != null)
                                                                 this.searchMsgForm.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12260) + i + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6908) +
-                                                                counter + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6914) + message.Subject.ToString() + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
+                                                                counter + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6914) + message.Subject + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                                         }));
                                                 }
                                                 else
@@ -441,7 +437,7 @@ namespace TalveVex
                                                     this.searchMsgForm.ProgressValue = i;
                                                     if (message.Subject != null)
                                                         this.searchMsgForm.prStatus = ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(12260) + i + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6908) +
-                                                                counter + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6914) + message.Subject.ToString() + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
+                                                                counter + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6914) + message.Subject + ijQTKcXBtdb5ejCxbh.RO4oePjpPUZ32erFrX.jAyk208daI(6828);
                                                 }
                                             }
                                             catch (Exception ex)
@@ -607,29 +603,23 @@ namespace TalveVex
                     f.Close();
                 }
 
+                // The extended property is set to 1 before Save, so it is part of the item
+                // when the server creates it, not applied by a later update.
+                ExtendedPropertyDefinition propertyDefinition =
+                    new ExtendedPropertyDefinition(0x0e0f /* 3591 in dec */,
+                                                   MapiPropertyType.Integer);
 
+                mMsg.SetExtendedProperty(propertyDefinition, 1);
+
+                try
                 {
-
-
-                    // The extended property is set to 1 before Save, so it is part of the item
-                    // when the server creates it, not applied by a later update.
-                    ExtendedPropertyDefinition propertyDefinition =
-                        new ExtendedPropertyDefinition(0x0e0f /* 3591 in dec */,
-                                                       MapiPropertyType.Integer);
-
-                    mMsg.SetExtendedProperty(propertyDefinition, 1);
-
-                    try
-                    {
-                        // Upload errors reach the message box below, and the EML is deleted
-                        // either way.
-                        mMsg.Save(folderId);
-                    }
-                    finally
-                    {
-                        File.Delete(emlPath);
-                    }
-                    mMsg = null;
+                    // Upload errors reach the message box below, and the EML is deleted
+                    // either way.
+                    mMsg.Save(folderId);
+                }
+                finally
+                {
+                    File.Delete(emlPath);
                 }
             }
             catch (Exception ex)

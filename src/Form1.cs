@@ -456,8 +456,6 @@ namespace TalveVex
         /// </summary>
         private void BGW_MainMsgs_DoWork(object sender, DoWorkEventArgs e)
         {
-            MethodInvoker methodInvokerDelegate = null;
-
             BGW_AttacmentExtract = sender as BackgroundWorker;
 
             // Waits half a second before loading.
@@ -468,10 +466,7 @@ namespace TalveVex
             // The else branch only runs if DoWork is somehow called on the UI thread.
             if (this.treeView1.InvokeRequired)
             {
-                if (methodInvokerDelegate == null)
-                    methodInvokerDelegate = new MethodInvoker(UpdateAfterMessagesLoaded);
-
-                treeView1.Invoke(methodInvokerDelegate);
+                treeView1.Invoke(new MethodInvoker(UpdateAfterMessagesLoaded));
             }
             else
             {
@@ -726,8 +721,6 @@ namespace TalveVex
                 int message_type = 0;
                 clsFolderList tFolderInfo;
 
-                message_type = 10;
-
                 FolderInfoCollection fic = fi.GetSubFolders();
 
                 foreach (FolderInfo f in fic)
@@ -736,7 +729,6 @@ namespace TalveVex
                     // loop carries on with the next sibling.
                     try
                     {
-                        MethodInvoker methodInvokerDelegate = null;
                         TreeNode TempNode = null;
                         // ContentCount is read here on the calling thread, so the delegate only
                         // touches tree controls.
@@ -747,22 +739,19 @@ namespace TalveVex
                         // already set when it is stored below.
                         if (this.treeView1.InvokeRequired)
                         {
-                            if (methodInvokerDelegate == null)
-                                methodInvokerDelegate = delegate ()
-                                {
-                                    message_type = CheckMsgIconType(f.DisplayName, f.ContainerClass);
+                            treeView1.Invoke(new MethodInvoker(delegate ()
+                            {
+                                message_type = CheckMsgIconType(f.DisplayName, f.ContainerClass);
 
-                                    // The node key is the display name, so sibling folders with
-                                    // the same name share a key.
-                                    TempNode = Node.Nodes.Add(f.DisplayName, f.DisplayName, message_type, message_type);
-                                    TempNode.Checked = true;
-                                    // The message count is appended only when it is non-zero. For
-                                    // example, "Inbox" with 12 items shows "Inbox  ( 12 )".
-                                    if (tempCountmsg != 0)
-                                    { TempNode.Text = TempNode.Text + "  ( " + tempCountmsg + " )"; }
-                                };
-
-                            treeView1.Invoke(methodInvokerDelegate);
+                                // The node key is the display name, so sibling folders with
+                                // the same name share a key.
+                                TempNode = Node.Nodes.Add(f.DisplayName, f.DisplayName, message_type, message_type);
+                                TempNode.Checked = true;
+                                // The message count is appended only when it is non-zero. For
+                                // example, "Inbox" with 12 items shows "Inbox  ( 12 )".
+                                if (tempCountmsg != 0)
+                                { TempNode.Text = TempNode.Text + "  ( " + tempCountmsg + " )"; }
+                            }));
                         }
                         else
                         {
